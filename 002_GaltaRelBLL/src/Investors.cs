@@ -776,7 +776,7 @@ namespace GaltaRel.BLL
             DataSet ds = _Investors.FEGetInvestorsByEmail(Email, ref status);
             GaltaRel.Entities.Investors objInvestors = new GaltaRel.Entities.Investors();
 
-            List<InvestorDocuments> lstInvestorDocuments = new List<InvestorDocuments>();
+            List<Entities.InvestorDocuments> lstInvestorDocuments = new List<Entities.InvestorDocuments>();
 
             // The investor fields are filled only when table 0 has exactly one row. With zero or
             // several rows the entity keeps its defaults, such as InvestorId 0, but documents from
@@ -924,7 +924,7 @@ namespace GaltaRel.BLL
             {
                 foreach (DataRow dr in ds.Tables[1].Rows)
                 {
-                    InvestorDocuments objInvestorDocuments = new InvestorDocuments();
+                    Entities.InvestorDocuments objInvestorDocuments = new Entities.InvestorDocuments();
                     // Each document row uses the same DBNull rules as the investor row. Ids become
                     // 0, text becomes null and dates become DateTime.MinValue.
                     objInvestorDocuments.DocumentId = dr["DocumentId"] != DBNull.Value ? Convert.ToInt64(dr["DocumentId"].ToString()) : 0;

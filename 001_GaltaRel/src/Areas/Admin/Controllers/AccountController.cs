@@ -198,7 +198,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 if (filterContext.HttpContext.Request.Cookies["UserCookie"] == null)
                 {
                     UrlHelper url = new UrlHelper(filterContext.RequestContext);
-                    filterContext.Result = new RedirectResult(url.Action("Login", "Account",new {str="Admin" }));
+                    filterContext.Result = new RedirectResult(url.Action("LogOn", "Account",new {str="Admin" }));
                 }
                 base.OnActionExecuting(filterContext);
             }

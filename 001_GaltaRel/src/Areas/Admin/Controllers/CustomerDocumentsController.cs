@@ -39,7 +39,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 if (String.IsNullOrEmpty(usercookie))
                 {
                     var urlHelper = new UrlHelper(filterContext.RequestContext);
-                    filterContext.Result = new RedirectResult(urlHelper.Action("Login", "Account", new { area = "Admin" }));
+                    filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));
                 }
                 else
                 {

@@ -279,7 +279,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 if (string.IsNullOrEmpty(userName))
                 {
                     var urlHelper = new UrlHelper(filterContext.RequestContext);
-                    filterContext.Result = new RedirectResult(urlHelper.Action("Login", "Account", new { area = "Admin" })); // Redirect to login page
+                    filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" })); // Redirect to login page
                 }
                 else
                 {

@@ -17,7 +17,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 if (filterContext.HttpContext.Request.Cookies["UserCookie"] == null)
                 {
                     var urlHelper = new UrlHelper(filterContext.RequestContext);
-                    filterContext.Result = new RedirectResult(urlHelper.Action("Login", "Account", new { area = "Admin" }));
+                    filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));
                 }
                 base.OnActionExecuting(filterContext);
             }
@@ -38,7 +38,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
             try
             {
-                list = _CustomerStatus.GetCustomerStatusListByVariable(Search, sortExpression, PageNo, Items, out total);
+                list = _CustomerStatus.GetCustomerStatusListByVariable(Search, sortExpression, PageNo, Items, ref total);
 
             }
             catch (Exception ex)
@@ -101,7 +101,7 @@ namespace GaltaRel.Areas.Admin.Controllers
             try
             {
                 int cnt = 0;
-                CustomerStatus result = _CustomerStatus.GetCustomerStatusListById(Id, out cnt);
+                CustomerStatus result = _CustomerStatus.GetCustomerStatusListById(Id, ref cnt);
                 if (cnt == 1)
                 {
                     return Json(new { st = true, data = result });

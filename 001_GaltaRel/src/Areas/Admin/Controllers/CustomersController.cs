@@ -357,7 +357,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 if (String.IsNullOrEmpty(UserRoleId))
                 {
                     var objurl = new UrlHelper(filterContext.RequestContext);
-                    filterContext.Result = new RedirectResult(objurl.Action("Login", "Account", new { area = "Admin" }));
+                    filterContext.Result = new RedirectResult(objurl.Action("LogOn", "Account", new { area = "Admin" }));
                 }
                 else
                 {

@@ -43,7 +43,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 {
                     // If userData is empty, redirect to the login page with area only
                     var urlHelper = new UrlHelper(filterContext.RequestContext);
-                    filterContext.Result = new RedirectResult(urlHelper.Action("Login", "Account", new { area = "Admin" }));
+                    filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));
                     return;
                 }
                 string roless = "SuperAdmin,";

@@ -327,7 +327,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 if (string.IsNullOrEmpty(userrole))
                 {
                     UrlHelper urlHelper = new UrlHelper(filterContext.RequestContext);
-                    filterContext.Result = new RedirectResult(urlHelper.Action("Login", "Account", new { area = "Admin" }));
+                    filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));
                 }
                 else
                 {

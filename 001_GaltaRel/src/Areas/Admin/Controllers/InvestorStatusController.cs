@@ -16,7 +16,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 if (filterContext.HttpContext.Request.Cookies["UserCookie"] == null)
                 {
                     UrlHelper urlHelper = new UrlHelper(filterContext.RequestContext);
-                    filterContext.Result = new RedirectResult(urlHelper.Action("Login", "Account", new { area = "Admin" }));
+                    filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));
                 }
                 base.OnActionExecuting(filterContext);
             }
@@ -38,7 +38,7 @@ namespace GaltaRel.Areas.Admin.Controllers
             List<InvestorStatus> lstInvestorStatusList = new List<InvestorStatus>();
             try
             {
-                lstInvestorStatusList = _InvestorStatus.GetInvestorStatusListByVariable(Search, SortOrderBy, PageNo, Items, out TotalItems);
+                lstInvestorStatusList = _InvestorStatus.GetInvestorStatusListByVariable(Search, SortOrderBy, PageNo, Items, ref TotalItems);
             }
             catch (Exception ex)
             {
@@ -95,7 +95,7 @@ namespace GaltaRel.Areas.Admin.Controllers
             try
             {
                 int Success = 0;
-                var InvestorStatus = _InvestorStatus.GetInvestorStatusListById(Id, out Success);
+                var InvestorStatus = _InvestorStatus.GetInvestorStatusListById(Id, ref Success);
                 if (Success == 1)
                 {
                     return Json(new { result = true, InvestorStatus });

@@ -438,7 +438,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 if (string.IsNullOrEmpty(userrole))
                 {
                     var uri = new UrlHelper(filterContext.RequestContext);
-                    filterContext.Result = new RedirectResult(uri.Action("Login", "Account", new { area = "Admin" }));
+                    filterContext.Result = new RedirectResult(uri.Action("LogOn", "Account", new { area = "Admin" }));
                 }
                 else
                 {

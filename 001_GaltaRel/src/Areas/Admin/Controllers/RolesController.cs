@@ -19,7 +19,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 if (filterContext.HttpContext.Request.Cookies["UserCookie"] == null)
                 {
                     UrlHelper urlHelper = new UrlHelper(filterContext.RequestContext);
-                    filterContext.Result = new RedirectResult(urlHelper.Action("Login", "Account", new { area = "Admin" }));
+                    filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));
                 }
                 base.OnActionExecuting(filterContext);
             }

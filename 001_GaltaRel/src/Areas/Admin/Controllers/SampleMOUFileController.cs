@@ -41,7 +41,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 if (string.IsNullOrEmpty(UserType))
                 {
                     var urlHelper = new UrlHelper(filterContext.RequestContext);
-                    filterContext.Result = new RedirectResult(urlHelper.Action("Login", "Account", new { area = "Admin" }));
+                    filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));
 
                     return;
                 }
@@ -97,7 +97,7 @@ namespace GaltaRel.Areas.Admin.Controllers
             {
                 // On failure the list stays empty and total stays 0, so the view still renders
                 // with the error kept in TempData.
-                lstSampleMOUFileList = _SampleMOUFile.GetSampleMOUFileListByVariable(Search, Query, PageNo, Items, out total);
+                lstSampleMOUFileList = _SampleMOUFile.GetSampleMOUFileListByVariable(Search, Query, PageNo, Items, ref total);
             }
             catch (Exception ex)
             {
@@ -194,7 +194,7 @@ namespace GaltaRel.Areas.Admin.Controllers
             try
             {
                 int count = 0;
-                Entities.SampleMOUFile objEdit = _SampleMOUFile.GetSampleMOUFileListById(Id, out count);
+                Entities.SampleMOUFile objEdit = _SampleMOUFile.GetSampleMOUFileListById(Id, ref count);
                 // The record is returned only when exactly one row matched the Id.
                 if (count == 1)
                 {

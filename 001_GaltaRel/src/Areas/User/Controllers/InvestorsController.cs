@@ -39,7 +39,7 @@ namespace GaltaRel.Areas.User.Controllers
                 {
                     objCustomers.Password = BLL.Password.EncryptPassword("DEFAULT_PASSWORD_PLACEHOLDER");
                     string Message = "";
-                    long Status = _Customers.InsertCustomers(objCustomers, out Message);
+                    long Status = _Customers.InsertCustomers(objCustomers, ref Message);
                     if (Status == 1)
                     {
                         TempData["messageType"] = "success";
@@ -121,11 +121,11 @@ namespace GaltaRel.Areas.User.Controllers
             string emailid = BLL.Common.UnEncryptString(eid);
             int Status = 0;
             Entities.Investors objInvestor = new Entities.Investors();
-            objInvestor = _Investors.GetInvestorsByEmail(emailid, out Status);
+            objInvestor = _Investors.GetInvestorsByEmail(emailid, ref Status);
             BLL.MailTemplates objMailTemplates = new BLL.MailTemplates();
             BLL.AppInfo objAppInfo = new BLL.AppInfo();
-            Entities.AppInfo objAppInfoEntitie = objAppInfo.GetAppInfoDetails(out Status);
-            Entities.MailTemplates objMailTemplate = objMailTemplates.GetMailTemplateById("Investor for User", 0, out Status);
+            Entities.AppInfo objAppInfoEntitie = objAppInfo.GetAppInfoDetails(ref Status);
+            Entities.MailTemplates objMailTemplate = objMailTemplates.GetMailTemplateById("Investor for User", 0, ref Status);
             if (objMailTemplate != null)
             {
                 StringBuilder MailText = new StringBuilder();
@@ -140,7 +140,7 @@ namespace GaltaRel.Areas.User.Controllers
 
 
             int Status1 = 0;
-            Entities.MailTemplates objMailTemplate1 = objMailTemplates.GetMailTemplateById("Investor for Admin", 0, out Status1);
+            Entities.MailTemplates objMailTemplate1 = objMailTemplates.GetMailTemplateById("Investor for Admin", 0, ref Status1);
             if (objMailTemplate1 != null)
             {
                 StringBuilder MailText = new StringBuilder();
@@ -177,7 +177,7 @@ namespace GaltaRel.Areas.User.Controllers
 
             string emailid = BLL.Common.UnEncryptString(eid);
             int Status = 0;
-            Entities.Investors objInvestors = _Investors.FEGetInvestorsByEmail(emailid, out Status);
+            Entities.Investors objInvestors = _Investors.FEGetInvestorsByEmail(emailid, ref Status);
             ViewBag.objInvestors = objInvestors;
             return View();
         }
@@ -189,7 +189,7 @@ namespace GaltaRel.Areas.User.Controllers
             {
                 var Status = 0;
                 string userid = "";
-                Investors objLogin = _Investors.GetInvestorsByEmail(objInvestors.Email, out Status);
+                Investors objLogin = _Investors.GetInvestorsByEmail(objInvestors.Email, ref Status);
 
                 if (objLogin != null && objLogin.InvestorId > 0)
                 {
@@ -203,7 +203,7 @@ namespace GaltaRel.Areas.User.Controllers
                         objLogin.InvestorStatus == "Active" ||
                         objLogin.InvestorStatus == "MOU Verified")
                     {
-                        userid = _Investors.GetPassword(objLogin.InvestorId, out Status);
+                        userid = _Investors.GetPassword(objLogin.InvestorId, ref Status);
 
                         if (Status == 1)
                         {
@@ -284,7 +284,7 @@ namespace GaltaRel.Areas.User.Controllers
         public ActionResult EditCustomerProfile(string SSNNo = "")
         {
             var Status = 0;
-            Customers objCustomer = _Customers.GetCustomerBySSNNO(SSNNo, out Status);
+            Customers objCustomer = _Customers.GetCustomerBySSNNO(SSNNo, ref Status);
             ViewBag.objCustomer = objCustomer;
             return View();
         }
@@ -293,7 +293,7 @@ namespace GaltaRel.Areas.User.Controllers
         public ActionResult CustomerDocuments(string SSNNo = "", long CustomerId = 0, string Name = "")
         {
             var Status = 0;
-            Customers objCustomer = _Customers.GetCustomerBySSNNO(SSNNo, out Status);
+            Customers objCustomer = _Customers.GetCustomerBySSNNO(SSNNo, ref Status);
             ViewBag.Name = Name;
             ViewBag.SSNNo = SSNNo;
             ViewBag.CustomerId = objCustomer.CustomerId;
@@ -309,7 +309,7 @@ namespace GaltaRel.Areas.User.Controllers
             try
             {
              
-                lstCustomerDocumentsList = _CustomerDocuments.GetCustomerDocumentsListByVariable(CustomerId, Search, sort, PageNo, Items, out Status);               
+                lstCustomerDocumentsList = _CustomerDocuments.GetCustomerDocumentsListByVariable(CustomerId, Search, sort, PageNo, Items, ref Status);               
             }
             catch (Exception ex)
             {
@@ -363,7 +363,7 @@ namespace GaltaRel.Areas.User.Controllers
 
                 string FileName = file == null ? ("NA") : Path.GetExtension(file.FileName);
 
-                long Status = _CustomerDocuments.InsertCustomerDocuments(objCustomerDocuments, out FileName);
+                long Status = _CustomerDocuments.InsertCustomerDocuments(objCustomerDocuments, ref FileName);
                 if (FileName != "" && FileName != ("NA"))
                 {
                     string savePath = Path.Combine(ConfigurationManager.AppSettings["uploadPath"] + "\\CustomerDocuments\\", FileName);
@@ -400,7 +400,7 @@ namespace GaltaRel.Areas.User.Controllers
         public ActionResult CustomerMOU(string SSNNo = "", long CustomerId = 0, string Name = "")
         {
             var Status = 0;
-            Customers objCustomer = _Customers.GetCustomerBySSNNO(SSNNo, out Status);
+            Customers objCustomer = _Customers.GetCustomerBySSNNO(SSNNo, ref Status);
             ViewBag.Name = Name;
             ViewBag.SSNNo = SSNNo;
             ViewBag.CustomerId = objCustomer.CustomerId;
@@ -416,7 +416,7 @@ namespace GaltaRel.Areas.User.Controllers
             try
             {
 
-                lstCustomerMOUList = _CustomerMOU.GetCustomerMOUListByVariable(CustomerId, Search, sort, PageNo, Items, out Status);
+                lstCustomerMOUList = _CustomerMOU.GetCustomerMOUListByVariable(CustomerId, Search, sort, PageNo, Items, ref Status);
             }
             catch (Exception ex)
             {
@@ -448,7 +448,7 @@ namespace GaltaRel.Areas.User.Controllers
 
                 string FileName = file == null ? ("NA") : Path.GetExtension(file.FileName);
 
-                long Status = _CustomerMOU.InsertCustomerMOU(objCustomerMOU, out FileName);
+                long Status = _CustomerMOU.InsertCustomerMOU(objCustomerMOU, ref FileName);
                 if (FileName != "" && FileName != ("NA"))
                 {
                     string savePath = Path.Combine(ConfigurationManager.AppSettings["uploadPath"] + "\\CustomerMOU\\", FileName);
@@ -486,7 +486,7 @@ namespace GaltaRel.Areas.User.Controllers
         public ActionResult InvestorsMenu(string SSNNo = "", long CustomerId = 0, string Name = "", string tab = "")
         {
             var Status = 0;
-            Customers objCustomer = _Customers.GetCustomerBySSNNO(SSNNo, out Status);
+            Customers objCustomer = _Customers.GetCustomerBySSNNO(SSNNo, ref Status);
             ViewBag.tab = tab;
             ViewBag.Name = Name;
             ViewBag.CustomerId = objCustomer.CustomerId;
@@ -529,7 +529,7 @@ namespace GaltaRel.Areas.User.Controllers
             try
             {
                 bool Status = false;
-                Entities.Investors objInvestors = _Investors.FEInvestorsGetByEmailandSSNO(Email,out TotalCount);
+                Entities.Investors objInvestors = _Investors.FEInvestorsGetByEmailandSSNO(Email,ref TotalCount);
                 Status = objInvestors == null || objInvestors.InvestorId == 0 ? true : false;               
                 return Json(new { success = true, Status = Status, SearchString = "" });
             }
@@ -546,8 +546,8 @@ namespace GaltaRel.Areas.User.Controllers
             {
                 BLL.AppInfo objAppInfo = new BLL.AppInfo();
                 var status = 0;
-                Entities.AppInfo objAppInfoEntitie = objAppInfo.GetAppInfoDetails(out status);
-                Entities.Investors objInvestors = _Investors.GetInvestorsByEmail(Email, out status);
+                Entities.AppInfo objAppInfoEntitie = objAppInfo.GetAppInfoDetails(ref status);
+                Entities.Investors objInvestors = _Investors.GetInvestorsByEmail(Email, ref status);
                 string OTP = BLL.Common.GetRandomNumbers(6);
 
 
@@ -557,7 +557,7 @@ namespace GaltaRel.Areas.User.Controllers
                 if (OTP != null)
                 {
                     var ResponseId = 0;
-                    Entities.MailTemplates objMailTemplate = objMailTemplates.GetMailTemplateById("SendEmail OTP", 0, out ResponseId);
+                    Entities.MailTemplates objMailTemplate = objMailTemplates.GetMailTemplateById("SendEmail OTP", 0, ref ResponseId);
                     if (objMailTemplate != null)
                     {
                         StringBuilder MailText = new StringBuilder();
@@ -976,7 +976,7 @@ namespace GaltaRel.Areas.User.Controllers
 
                 string email = BLL.Common.UnEncryptString(eid);
                 int Status = 0;
-                Entities.Investors objInvestor = _Investors.GetInvestorsByEmail(email, out Status);
+                Entities.Investors objInvestor = _Investors.GetInvestorsByEmail(email, ref Status);
                 if (objInvestor == null || objInvestor.InvestorId <= 0)
                 {
                     return Json(new { success = false, message = "Invalid investor information. Please log in again." });
@@ -996,7 +996,7 @@ namespace GaltaRel.Areas.User.Controllers
                 long DocumentId = 0;
 
                 string FileName = file == null ? "NA" : Path.GetExtension(file.FileName);
-                long Result = _InvestorDocuments.FEInsertInvestorDocuments(objInvestorDocuments, out FileName, out DocumentId);
+                long Result = _InvestorDocuments.FEInsertInvestorDocuments(objInvestorDocuments, ref FileName, ref DocumentId);
 
                 // Save file if exists
                 if (file != null && FileName != "NA")
@@ -1013,7 +1013,7 @@ namespace GaltaRel.Areas.User.Controllers
                 {
                     // Get the newly inserted document details
                     int RetStatus = 0;
-                    Entities.InvestorDocuments newDocument = _InvestorDocuments.GetInvestorDocumentsListById(DocumentId, out RetStatus);
+                    Entities.InvestorDocuments newDocument = _InvestorDocuments.GetInvestorDocumentsListById(DocumentId, ref RetStatus);
 
                     return Json(new
                     {
@@ -1044,7 +1044,7 @@ namespace GaltaRel.Areas.User.Controllers
             try
             {
                 int Status = 0;
-                List<Entities.InvestorDocuments> lstInvestorDocumentsList = _InvestorDocuments.GetInvestorDocumentsListByVariable(InvestorId, "", "UpdatedDate DESC", 1, 100, out Status);
+                List<Entities.InvestorDocuments> lstInvestorDocumentsList = _InvestorDocuments.GetInvestorDocumentsListByVariable(InvestorId, "", "UpdatedDate DESC", 1, 100, ref Status);
                 
                 var result = lstInvestorDocumentsList.Select(doc => new
                 {
@@ -1074,7 +1074,7 @@ namespace GaltaRel.Areas.User.Controllers
 
             string emailid = BLL.Common.UnEncryptString(eid);
             int Status = 0;
-            Entities.Investors objInvestors = _Investors.FEGetInvestorsByEmail(emailid, out Status);
+            Entities.Investors objInvestors = _Investors.FEGetInvestorsByEmail(emailid, ref Status);
             ViewBag.objInvestors = objInvestors;
             return View();
         }
@@ -1083,7 +1083,7 @@ namespace GaltaRel.Areas.User.Controllers
 
             string emailid = BLL.Common.UnEncryptString(eid);
             int Status = 0;
-            Entities.Investors objInvestors = _Investors.FEGetInvestorsByEmail(emailid, out Status);
+            Entities.Investors objInvestors = _Investors.FEGetInvestorsByEmail(emailid, ref Status);
             ViewBag.objInvestors = objInvestors;
             return View();
         }
@@ -1106,7 +1106,7 @@ namespace GaltaRel.Areas.User.Controllers
 
                 // Get document from database
                 int Status = 0;
-                Entities.InvestorDocuments document = _InvestorDocuments.GetInvestorDocumentsListById(documentId, out Status);
+                Entities.InvestorDocuments document = _InvestorDocuments.GetInvestorDocumentsListById(documentId, ref Status);
                 
                 if (document == null)
                 {
