@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using Xunit;
+using BLL = GaltaRel.BLL;
 using DAL = GaltaRel.DAL;
 using Ent = GaltaRel.Entities;
 
@@ -324,6 +325,166 @@ namespace GaltaRel.Tests
             Assert.Equal(0, dal.UpdateRolesStatus(roleId));
             Assert.Empty(dal.GetRolesListById(roleId, ref status).Rows);
             Assert.Equal(0, status);
+        }
+    }
+
+    /// <summary>
+    /// The business layer as the program calls it: GaltaRel.BLL.Password, BLL.Users (sign-in,
+    /// loaders) and BLL.Roles (the roles pages), against the same database.
+    /// </summary>
+    public class UsersBllTests
+    {
+        private static string Tag() => Guid.NewGuid().ToString("N").Substring(0, 12);
+
+        [Fact]
+        public void Password_IsReversibleAndNotPlain_AndKeysAreRandomOfTheLengthAsked()
+        {
+            string cipher = BLL.Password.EncryptPassword("Admin@123");
+            Assert.NotEqual("Admin@123", cipher);
+            Assert.Equal(cipher, BLL.Password.EncryptPassword("Admin@123"));   // sign-in compares these
+            Assert.Equal("Admin@123", BLL.Password.UnEncryptPassword(cipher));
+            Assert.NotEqual(cipher, BLL.Password.EncryptPassword("Admin@124"));
+            Assert.Equal("pässwörd ✓", BLL.Password.UnEncryptPassword(BLL.Password.EncryptPassword("pässwörd ✓")));
+            Assert.Null(BLL.Password.EncryptPassword(null));
+            Assert.Equal("", BLL.Password.UnEncryptPassword(""));
+
+            string key = BLL.Password.GetUniqueKey(8);
+            Assert.Equal(8, key.Length);
+            Assert.True(key.All(char.IsLetterOrDigit));
+            Assert.NotEqual(key, BLL.Password.GetUniqueKey(8));
+        }
+
+        [Fact]
+        public void SeededAdmin_SignsInAsLogOnChecks()
+        {
+            var users = new BLL.Users();
+            int temp = 0;
+            Ent.Users admin = users.GetUserByEmail("admin@galtarel.local", ref temp);
+            Assert.Equal(1, temp);
+            Assert.NotEqual(0, admin.UserId);
+            Assert.Equal("SuperAdmin", admin.RoleName);
+            Assert.True(admin.IsApproved);
+            int isvalidpwd = 0;
+            string stored = users.GetPassword(admin.UserId, ref isvalidpwd);
+            Assert.Equal(1, isvalidpwd);
+            Assert.Equal(BLL.Password.EncryptPassword("Admin@123".Trim()), stored);
+            Assert.Equal("Admin@123", BLL.Password.UnEncryptPassword(stored));
+        }
+
+        [Fact]
+        public void Users_LoadersMapWhatTheProceduresReturn()
+        {
+            var users = new BLL.Users();
+            string tag = Tag();
+            Ent.Users user = UsersTests.NewUser(tag);
+            user.Password = BLL.Password.EncryptPassword("pw-" + tag);
+            Guid code = Guid.NewGuid();
+            user.RegistrationGUID = code;
+            user.IsActivated = false;
+            long userId = 0;
+            Assert.Equal(1, users.InsertUser(user, null,
+                "<?xml version=\"1.0\" encoding=\"utf-16\"?><ArrayOfUserEmploymentHistory><UserEmploymentHistory><Name>Acme</Name></UserEmploymentHistory></ArrayOfUserEmploymentHistory>",
+                ref userId));
+            try
+            {
+                int status = 0;
+                Ent.Users byId = users.GetUserDetailsById(userId, ref status);
+                Assert.Equal(1, status);
+                Assert.Equal(userId, byId.UserId);
+                Assert.Equal("Last" + tag, byId.LastName);
+                Assert.Equal("M", byId.Gender);
+                Assert.Equal(new DateTime(1990, 5, 17), byId.DOB);
+                Assert.Equal(1234.50m, byId.MonthlySalary);
+                Assert.Equal(DateTime.MinValue, byId.HireDate);
+                Assert.Equal("2", byId.RoleIds);
+                Assert.Empty(byId.lstUserEducations);
+                Assert.Equal("Acme", Assert.Single(byId.lstUserEmploymentHistory).Name);
+
+                Ent.Users byEmail = users.GetUserByEmail(tag + "@users.test", ref status);
+                Assert.Equal(1, status);
+                Assert.Equal(userId, byEmail.UserId);
+                Assert.Equal("EndUser", byEmail.RoleName);
+                Assert.Equal(code, byEmail.RegistrationGUID);
+                Assert.Equal(0, users.GetUserByEmail("nobody-" + tag + "@users.test", ref status).UserId);
+                Assert.Equal(0, status);
+
+                Ent.Users byName = users.GetUserByUserName("First" + tag, ref status);
+                Assert.Equal(userId, byName.UserId);
+                Assert.False(byName.IsActivated);
+                Assert.NotEqual(DateTime.MinValue, byName.UpdatedDate);
+
+                Ent.Users byCode = users.GetMembersByGUID(code.ToString(), ref status);
+                Assert.Equal(userId, byCode.UserId);
+                Assert.Equal(1, users.UpdateRegistrationGUID(userId, "true", Guid.Empty));
+                Assert.True(users.GetUserByUserName("First" + tag, ref status).IsActivated);
+
+                int total = 0;
+                Ent.Users item = Assert.Single(users.GetUserListByVariable(0, null, 0, tag, "Email ASC", 1, 10, ref total));
+                Assert.Equal(1, total);
+                Assert.Equal(1, item.RId);
+                Assert.Equal("Active", item.Status);
+                Assert.Equal("pw-" + tag, BLL.Password.UnEncryptPassword(item.Password));
+
+                Assert.Equal("EndUser", Assert.Single(users.GetUserRolesListById(userId, ref total)).RoleName);
+                Assert.Contains(users.GetUserRolesList(ref total), r => r.RoleName == "SuperAdmin");
+                Assert.Contains(users.UserGetList(ref status), u => u.UserId == userId);
+
+                Ent.UserRoles rights = users.GetRoleDetialsById(userId, 7, ref status);
+                Assert.Equal(2, rights.RoleId);
+                Assert.True(rights.IsView);
+                Assert.False(rights.IsDelete);
+
+                Assert.Equal(1, users.ChangePassword(userId, BLL.Password.EncryptPassword("new")));
+                Assert.Equal(0, users.ChangePassword(userId, " "));
+                Assert.Equal("new", BLL.Password.UnEncryptPassword(users.GetPassword(userId, ref status)));
+                Assert.Equal(1, users.InsertLogReport(new Ent.LogReport { XMLLogCounts = "<ArrayOfLogReport><LogReport><LogTitle>T" + tag + "</LogTitle></LogReport></ArrayOfLogReport>" }));
+            }
+            finally
+            {
+                Assert.Equal(1, users.DeleteUser(userId));
+            }
+            Assert.Equal(0, users.DeleteUser(0));
+        }
+
+        [Fact]
+        public void Roles_AsTheRolesPagesCallThem()
+        {
+            var roles = new BLL.Roles();
+            string tag = Tag();
+            string name = "BRole" + tag;
+            Assert.Equal(1, roles.InsertRoles(new Ent.Roles { RoleName = name, IsActive = true, UpdatedBy = "tests", UpdatedTime = DateTime.UtcNow }));
+            int total;
+            Ent.Roles found = roles.GetRolesByName(name, out total);
+            Assert.Equal(1, total);
+            Assert.NotEqual(0, found.RoleId);
+            Assert.Equal(0, roles.GetRolesByName("none" + tag, out total).RoleId);
+            try
+            {
+                Assert.Equal(3, roles.InsertRoles(new Ent.Roles { RoleName = name, IsActive = true }));
+                Assert.Equal(2, roles.InsertRoles(new Ent.Roles { RoleId = found.RoleId, RoleName = name + "b", IsActive = true, UpdatedBy = "tests", UpdatedTime = DateTime.UtcNow }));
+                Ent.Roles byId = roles.GetRolesListById(found.RoleId, out total);
+                Assert.Equal(1, total);
+                Assert.Equal(name + "b", byId.RoleName);
+                Assert.True(byId.IsActive);
+                Assert.NotEqual(DateTime.MinValue, byId.UpdatedTime);
+
+                Ent.Roles listed = Assert.Single(roles.GetRolesListByVariable(tag, "UpdatedTime DESC", 1, 25, out total));
+                Assert.Equal(1, total);
+                Assert.Equal(found.RoleId, listed.RoleId);
+                // An empty page past the end falls back to the previous one.
+                Assert.Single(roles.GetRolesListByVariable(tag, "RoleName ASC", 2, 25, out total));
+
+                Assert.Equal(1, roles.UpdateRolesStatus(found.RoleId));
+                Assert.False(roles.GetRolesListById(found.RoleId, out total).IsActive);
+                Assert.Equal(1, roles.UpdateRolesDisplayOrder(found.RoleId, 5));
+            }
+            finally
+            {
+                Assert.Equal(1, roles.DeleteRoles(found.RoleId));
+            }
+            Assert.Equal(0, roles.DeleteRoles(found.RoleId));
+            Assert.Equal(0, roles.GetRolesListById(found.RoleId, out total).RoleId);
+            Assert.Equal(0, total);
         }
     }
 }

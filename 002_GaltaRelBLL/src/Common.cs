@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
-using System.Net;
 using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
@@ -31,12 +30,6 @@ namespace GaltaRel.BLL
 
         // One client for the whole application (a client per call exhausts sockets).
         private static readonly HttpClient _httpClient = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-
-        static Common()
-        {
-            // Brevo and Google answer only TLS 1.2 or later; .NET Framework may not offer it by default.
-            ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
-        }
 
         #region "Text"
 
@@ -111,37 +104,23 @@ namespace GaltaRel.BLL
 
         #region "Encryption of values carried in URLs"
 
-        // AES-256-CBC with a random IV, then HMAC-SHA256 over IV + cipher text; both keys derived
-        // from this phrase. Changing it makes earlier links unreadable.
-        private const string EncryptionPhrase = "GaltaRel.eid.2024:Taltalix-Robotics";
-        private static readonly byte[] EncryptionSalt = Encoding.ASCII.GetBytes("GaltaRel.Common.Salt");
-        private const int IvLength = 16;
-        private const int MacLength = 32;
+        // AES with a key and IV derived from these phrases; changing them makes earlier links unreadable.
+        private static readonly byte[] EncryptionKey = Derive("GaltaRel.eid.Key", 32);
+        private static readonly byte[] EncryptionIV = Derive("GaltaRel.eid.IV", 16);
 
-        // Derived once, on first use.
-        static class Keys
+        private static byte[] Derive(string phrase, int length)
         {
-            internal static readonly byte[] Aes;
-            internal static readonly byte[] Mac;
-
-            static Keys()
+            using (SHA256 sha = SHA256.Create())
             {
-                byte[] keys;
-                using (var kdf = new Rfc2898DeriveBytes(EncryptionPhrase, EncryptionSalt, 10000))
-                {
-                    keys = kdf.GetBytes(64);
-                }
-                Aes = new byte[32];
-                Mac = new byte[32];
-                Buffer.BlockCopy(keys, 0, Aes, 0, 32);
-                Buffer.BlockCopy(keys, 32, Mac, 0, 32);
+                byte[] result = new byte[length];
+                Array.Copy(sha.ComputeHash(Encoding.UTF8.GetBytes(phrase)), result, length);
+                return result;
             }
         }
 
         /// <summary>
-        /// Encrypts the text into a URL-safe token (base64url: letters, digits, '-' and '_').
-        /// The same text gives a different token each time; UnEncryptString gives the text back.
-        /// "" for null or empty text.
+        /// Encrypts the text into a URL-safe token (base64url: letters, digits, '-' and '_') that
+        /// travels in URLs as eid; UnEncryptString gives the text back. "" for null or empty text.
         /// </summary>
         public static string EncryptString(string plainText)
         {
@@ -150,33 +129,16 @@ namespace GaltaRel.BLL
                 return string.Empty;
             }
             using (Aes aes = Aes.Create())
+            using (ICryptoTransform encryptor = aes.CreateEncryptor(EncryptionKey, EncryptionIV))
             {
-                aes.Key = Keys.Aes;
-                aes.Mode = CipherMode.CBC;
-                aes.Padding = PaddingMode.PKCS7;
-                aes.GenerateIV();
                 byte[] plain = Encoding.UTF8.GetBytes(plainText);
-                byte[] cipher;
-                using (ICryptoTransform encryptor = aes.CreateEncryptor())
-                {
-                    cipher = encryptor.TransformFinalBlock(plain, 0, plain.Length);
-                }
-                byte[] token = new byte[IvLength + cipher.Length + MacLength];
-                Buffer.BlockCopy(aes.IV, 0, token, 0, IvLength);
-                Buffer.BlockCopy(cipher, 0, token, IvLength, cipher.Length);
-                using (var hmac = new HMACSHA256(Keys.Mac))
-                {
-                    byte[] mac = hmac.ComputeHash(token, 0, IvLength + cipher.Length);
-                    Buffer.BlockCopy(mac, 0, token, IvLength + cipher.Length, MacLength);
-                }
-                return ToBase64Url(token);
+                byte[] cipher = encryptor.TransformFinalBlock(plain, 0, plain.Length);
+                return Convert.ToBase64String(cipher).TrimEnd('=').Replace('+', '-').Replace('/', '_');
             }
         }
 
         /// <summary>
-        /// The text EncryptString encrypted. "" for null or empty input and for any token that is
-        /// not one EncryptString made (altered, cut short, not base64url), so a bad eid in a URL
-        /// reads as no e-mail rather than an error.
+        /// The text EncryptString encrypted; "" for null or empty input.
         /// </summary>
         public static string UnEncryptString(string cipherText)
         {
@@ -184,67 +146,14 @@ namespace GaltaRel.BLL
             {
                 return string.Empty;
             }
-            try
+            string base64 = cipherText.Replace('-', '+').Replace('_', '/');
+            base64 = base64.PadRight(base64.Length + (4 - base64.Length % 4) % 4, '=');
+            using (Aes aes = Aes.Create())
+            using (ICryptoTransform decryptor = aes.CreateDecryptor(EncryptionKey, EncryptionIV))
             {
-                byte[] token = FromBase64Url(cipherText.Trim());
-                int cipherLength = token.Length - IvLength - MacLength;
-                if (cipherLength <= 0 || cipherLength % 16 != 0)
-                {
-                    return string.Empty;
-                }
-                using (var hmac = new HMACSHA256(Keys.Mac))
-                {
-                    byte[] mac = hmac.ComputeHash(token, 0, IvLength + cipherLength);
-                    int diff = 0;
-                    for (int i = 0; i < MacLength; i++)
-                    {
-                        diff |= mac[i] ^ token[IvLength + cipherLength + i];
-                    }
-                    if (diff != 0)
-                    {
-                        return string.Empty;
-                    }
-                }
-                using (Aes aes = Aes.Create())
-                {
-                    aes.Key = Keys.Aes;
-                    aes.Mode = CipherMode.CBC;
-                    aes.Padding = PaddingMode.PKCS7;
-                    byte[] iv = new byte[IvLength];
-                    Buffer.BlockCopy(token, 0, iv, 0, IvLength);
-                    aes.IV = iv;
-                    using (ICryptoTransform decryptor = aes.CreateDecryptor())
-                    {
-                        byte[] plain = decryptor.TransformFinalBlock(token, IvLength, cipherLength);
-                        return Encoding.UTF8.GetString(plain);
-                    }
-                }
+                byte[] cipher = Convert.FromBase64String(base64);
+                return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(cipher, 0, cipher.Length));
             }
-            catch (FormatException)
-            {
-                return string.Empty;
-            }
-            catch (CryptographicException)
-            {
-                return string.Empty;
-            }
-        }
-
-        private static string ToBase64Url(byte[] data)
-        {
-            return Convert.ToBase64String(data).TrimEnd('=').Replace('+', '-').Replace('/', '_');
-        }
-
-        private static byte[] FromBase64Url(string text)
-        {
-            string s = text.Replace('-', '+').Replace('_', '/');
-            switch (s.Length % 4)
-            {
-                case 2: s += "=="; break;
-                case 3: s += "="; break;
-                case 1: throw new FormatException("Not a base64url token.");
-            }
-            return Convert.FromBase64String(s);
         }
 
         #endregion
@@ -366,20 +275,16 @@ namespace GaltaRel.BLL
         /// form posted, with the secret in appSetting ReCaptcha.SecretKey. True only when the
         /// service answers success; false for an empty token, a missing setting, an unreachable
         /// service or any other answer. domain (the request's host) is not sent: the service
-        /// takes only secret, response and the client's IP. secretKey, when given, is used
-        /// instead of the appSetting.
+        /// takes only secret, response and the client's IP.
         /// </summary>
-        public static async Task<bool> ValidateCaptchaAsync(string captchaResponse, string domain, string secretKey = null)
+        public static async Task<bool> ValidateCaptchaAsync(string captchaResponse, string domain)
         {
             if (string.IsNullOrWhiteSpace(captchaResponse))
             {
                 return false;
             }
             string verifyUrl = ConfigurationManager.AppSettings["ReCaptcha.VerifyUrl"];
-            if (secretKey == null)
-            {
-                secretKey = ConfigurationManager.AppSettings["ReCaptcha.SecretKey"];
-            }
+            string secretKey = ConfigurationManager.AppSettings["ReCaptcha.SecretKey"];
             if (string.IsNullOrWhiteSpace(verifyUrl) || string.IsNullOrWhiteSpace(secretKey))
             {
                 return false;

@@ -99,6 +99,7 @@ namespace GaltaRel.BLL
             objCustomerMOU.Id = dr["Id"] != DBNull.Value ? Convert.ToInt64(dr["Id"].ToString()) : 0;
             objCustomerMOU.CustomerId = dr["CustomerId"] != DBNull.Value ? Convert.ToInt64(dr["CustomerId"].ToString()) : 0;
             objCustomerMOU.DocumentUrl = dr["DocumentUrl"] != DBNull.Value ? dr["DocumentUrl"].ToString() : null;
+            objCustomerMOU.Status = dr["Status"] != DBNull.Value ? dr["Status"].ToString() : null;
             objCustomerMOU.RejectionReason = dr["RejectionReason"] != DBNull.Value ? dr["RejectionReason"].ToString() : null;
             objCustomerMOU.InsertedBy = dr["InsertedBy"] != DBNull.Value ? dr["InsertedBy"].ToString() : null;
             objCustomerMOU.InsertedDate = dr["InsertedDate"] != DBNull.Value ? Convert.ToDateTime(dr["InsertedDate"]) : DateTime.MinValue;

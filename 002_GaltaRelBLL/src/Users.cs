@@ -316,6 +316,7 @@ namespace GaltaRel.BLL
                 {
                     objUser.UserId = Convert.ToInt64(dt.Rows[0]["UserId"]);
                     objUser.FirstName = dt.Rows[0]["FirstName"].ToString();
+                    objUser.LastName = dt.Rows[0]["LastName"].ToString();
                     objUser.Email = dt.Rows[0]["Email"].ToString();
                     objUser.IsApproved = Convert.ToBoolean(dt.Rows[0]["IsApproved"]);
                     objUser.LastPasswordChangedDate = dt.Rows[0]["LastPasswordChangedDate"] != DBNull.Value ? Convert.ToDateTime(dt.Rows[0]["LastPasswordChangedDate"]) : DateTime.MinValue;

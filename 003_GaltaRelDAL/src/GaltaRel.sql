@@ -4301,3 +4301,48 @@ INSERT INTO MailTemplates (Id, Name, Subject, Description, IsActive, UpdatedBy, 
 <p>Questions: [TPhoneNo], <a href="mailto:[TEmail]">[TEmail]</a> | <a href="[FBUrl]">Facebook</a> | <a href="[TWUrl]">Twitter</a> | <a href="[YUrl]">YouTube</a></p>
 <p>&copy; [Year] <a href="[baseurl]">[SiteName]</a></p>
 </div>', 1, 'seed', NOW());
+-- ---------------------------------------------------------------------------------------------
+-- 62_admin_investors.sql: seed rows re-inserted for the admin investor pages (after part 50).
+-- Templates 8, 9 and 10 are filled both by the investor callers (Admin/InvestorsController
+-- replaces [InvestorName]) and by the customer callers ([CustomerName]); StringBuilder.Replace
+-- leaves a placeholder it is not given as it is, so these bodies carry only the placeholders
+-- every caller replaces: [Email], [baseurl], [ApplicationName] (and [SSNNo], [Password] in 10).
+-- ---------------------------------------------------------------------------------------------
+REPLACE INTO MailTemplates (Id, Name, Subject, Description, IsActive, UpdatedBy, UpdatedDate) VALUES
+(8, 'Document Verify', 'Your documents are verified: please sign the MOU',
+'<div style="font-family:Arial,sans-serif;font-size:14px;color:#333">
+<p>Hello,</p>
+<p>The documents of your account [Email] are verified. Attached is our Memorandum of Understanding (MOU).</p>
+<p>Please sign it and upload the signed copy after you <a href="[baseurl]">log in</a> with [Email].</p>
+<p>Thank you,<br />[ApplicationName]</p>
+</div>', 1, 'seed', NOW()),
+
+(9, 'MOU Verify', 'Your signed MOU is verified',
+'<div style="font-family:Arial,sans-serif;font-size:14px;color:#333">
+<p>Hello,</p>
+<p>We have received and verified the signed MOU of your account [Email]. Thank you.</p>
+<p>You can follow the next steps after you <a href="[baseurl]">log in</a> with [Email].</p>
+<p>Thank you,<br />[ApplicationName]</p>
+</div>', 1, 'seed', NOW()),
+
+(10, 'Login Approved', 'Your login is approved',
+'<div style="font-family:Arial,sans-serif;font-size:14px;color:#333">
+<p>Hello,</p>
+<p>Your registration (SSN [SSNNo]) is approved and you can now log in.</p>
+<p>Login: <b>[Email]</b><br />Password: <b>[Password]</b></p>
+<p><a href="[baseurl]">Log in here</a> and upload your documents.</p>
+<p>Thank you,<br />[ApplicationName]</p>
+</div>', 1, 'seed', NOW());
+-- ============================== PageDetails (content pages p/{PageUrl}) ==============================
+
+-- The active content page with this PageUrl; QStatus 1 when found, else 0.
+DROP PROCEDURE IF EXISTS PageDetailsGetByUrl;
+DELIMITER //
+CREATE PROCEDURE PageDetailsGetByUrl(IN PageUrl VARCHAR(200) CHARSET utf8mb4, OUT QStatus BIGINT)
+BEGIN
+  SELECT p.PageDetailId, p.Heading, p.Description FROM PageDetails p
+   WHERE p.PageUrl = PageUrl AND p.IsActive = 1
+   LIMIT 1;
+  SET QStatus = IF(FOUND_ROWS() > 0, 1, 0);
+END //
+DELIMITER ;

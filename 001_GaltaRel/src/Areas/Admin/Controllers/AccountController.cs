@@ -371,7 +371,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                                 StringBuilder bodyText = new StringBuilder();
                                 bodyText.Append("<p>Dear " + obuser.FirstName + ", <br /><br />" +
                                     "Request for reactivation is accepted, please find the activation link <a href=\"" +
-                                    ConfigurationManager.AppSettings["baseurl"] + "Account/UserValidate?name=" +
+                                    ConfigurationManager.AppSettings["baseurl"] + "Admin/Account/UserValidate?name=" +
                                     obuser.FirstName + "&id=" + guid.ToString() + "\">here</a>. <br />");
                                 bodyText.Append("Thank You,<br />Professional  Team</p>");
 
@@ -407,7 +407,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                                         bodyText.Append("<p>Dear " + obuser.FirstName + ", <br /><br />" +
                                            "Your account is activated and password is reset, please find the details below. <br />");
                                         bodyText.Append("<br />Email: " + obuser.Email + "<br />Password: " + rp +
-                                            " <br /><br /><a href=\"" + ConfigurationManager.AppSettings["baseurl"] + "Account/Logon\">Click here to Login.</a><br /><br />");
+                                            " <br /><br /><a href=\"" + ConfigurationManager.AppSettings["baseurl"] + "Admin/Account/Logon\">Click here to Login.</a><br /><br />");
                                         bodyText.Append("Thank You,<br />Professional  Team</p>");
                                         Common.SendMail(obuser.Email, "Activation Details From Professional  Team", bodyText.ToString());
 

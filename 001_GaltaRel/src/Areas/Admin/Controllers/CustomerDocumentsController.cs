@@ -116,7 +116,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                 if (Document != "" && Document != "NA")
                 {
-                    string filePath = Path.Combine(ConfigurationManager.AppSettings["uploadPath"] + "\\InvestorDocuments\\", Document);
+                    string filePath = Path.Combine(ConfigurationManager.AppSettings["uploadPath"] + "\\CustomerDocuments\\", Document);
                     file.SaveAs(filePath);
 
                 }

@@ -121,7 +121,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                     }
                 }
 
-                string apiUrl = "https://api.brevo.com/v3/smtp/emails?" + string.Join("&", queryParams);
+                string apiUrl = System.Configuration.ConfigurationManager.AppSettings["BrevoApiUrl"] + "smtp/emails?" + string.Join("&", queryParams);
 
                 System.Diagnostics.Debug.WriteLine("=== API CALL ===");
                 System.Diagnostics.Debug.WriteLine("API URL: " + apiUrl);
@@ -271,7 +271,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                     return Json(new { success = false, message = "Missing required fields." });
                 }
 
-                string apiUrl = "https://api.brevo.com/v3/smtp/email";
+                string apiUrl = System.Configuration.ConfigurationManager.AppSettings["BrevoApiUrl"] + "smtp/email";
 
                 using (HttpClient client = new HttpClient())
                 {
@@ -334,7 +334,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
             try
             {
-                string apiUrl = $"https://api.brevo.com/v3/smtp/emails/{uuid}";
+                string apiUrl = System.Configuration.ConfigurationManager.AppSettings["BrevoApiUrl"] + $"smtp/emails/{uuid}";
 
                 System.Diagnostics.Debug.WriteLine("=== API CALL for Details ===");
                 System.Diagnostics.Debug.WriteLine("API URL: " + apiUrl);

@@ -73,6 +73,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 objInvestors.UpdatedBy = HttpContext.User.Identity.Name.ToString();
                 objInvestors.UpdatedDate = DateTime.UtcNow;
                 objInvestors.IsLockedOut = false;
+                objInvestors.Password = Password.EncryptPassword(objInvestors.Password);
 
                 string fileExtention = file == null ? "NA" : Path.GetExtension(file.FileName);
                 long Result = _Investors.UpdateInvestor(objInvestors);

@@ -58,7 +58,7 @@ namespace GaltaRel.Areas.User.Controllers
                 var response = Request["g-recaptcha-response"];
                 string secreKey = ConfigurationManager.AppSettings["ReCaptcha.SecretKey"].ToString();
                 var client = new WebClient();
-                var result = client.DownloadString(string.Format("https://www.google.com/recaptcha/api/siteverify?secret={0}&response={1}", secreKey, response));
+                var result = client.DownloadString(string.Format(ConfigurationManager.AppSettings["ReCaptcha.VerifyUrl"] + "?secret={0}&response={1}", secreKey, response));
                 var obj = Newtonsoft.Json.Linq.JObject.Parse(result);
                 string recaptchaValid = ConfigurationManager.AppSettings["RecaptchaValid"].ToString();
                 bool status = false;
