@@ -178,6 +178,9 @@ namespace GaltaRel.Tests
             Assert.Equal(1, total);
             Assert.Equal(3, dal.GetInvestorsListByVariable(tag, "1; DROP TABLE Investors", 1, 10, ref total).Rows.Count);
 
+            // Through the business layer, a page past the last one gives the previous page.
+            Assert.Equal("C" + tag, new BLL.Investors().GetInvestorsListByVariable(tag, "FirstName ASC", 3, 2, ref total).Single().FirstName);
+
             DataTable export = dal.InvestorsExportExcel(tag, "FirstName DESC", ref total);
             Assert.Equal(3, total);
             Assert.Equal("C" + tag, export.Rows[0]["FirstName"]);

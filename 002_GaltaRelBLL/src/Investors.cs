@@ -72,11 +72,11 @@ namespace GaltaRel.BLL
 
             List<GaltaRel.Entities.Investors> investorslist = new List<Entities.Investors>();
 
-            // When a page above 1 comes back empty, the data layer is called once more with the
-            // same arguments. Whatever that second call returns is what gets mapped.
+            // When a page above 1 comes back empty, the previous page is fetched once instead.
+            // Whatever that second call returns is what gets mapped.
             if (dt.Rows.Count == 0 && (int)PageNo > 1)
             {
-                dt = _Investors.GetInvestorsListByVariable(Search, Sort, PageNo, Items, ref Total);
+                dt = _Investors.GetInvestorsListByVariable(Search, Sort, PageNo - 1, Items, ref Total);
             }
 
             if (dt.Rows.Count != 0)
