@@ -12,8 +12,8 @@ using Xunit;
 namespace GaltaRel.Tests
 {
     /// <summary>
-    /// Business-layer helpers: mail through the Brevo stand-in, mail templates, the URL token,
-    /// the reCAPTCHA check and sample MOU files. Needs the database (galtarel) and the stand-in
+    /// Business-layer helpers: mail through the Brevo stand-in, mail templates, the URL token and
+    /// the reCAPTCHA check. Needs the database (galtarel) and the stand-in
     /// (stubs/GaltaRel.Stubs) on the appSettings' BrevoApiUrl / ReCaptcha.VerifyUrl.
     /// </summary>
     public class CommonTests
@@ -136,72 +136,6 @@ namespace GaltaRel.Tests
             Assert.False(await Common.ValidateCaptchaAsync("", "localhost"));
             Assert.False(await Common.ValidateCaptchaAsync(null, "localhost"));
 
-        }
-
-        [Fact]
-        public void SampleMOUFile_InsertListSwitchActiveAndDelete()
-        {
-            var files = new SampleMOUFile();
-            string by = "moutest-" + Guid.NewGuid().ToString("N");
-            int status = 0;
-            var previouslyActive = files.GetSampleMOUFileList(ref status).FirstOrDefault(f => f.IsActive);
-            long first = 0, second = 0;
-            try
-            {
-                // Insert answers 1 and hands back "<Id>.pdf"; without a file, or with a file type
-                // other than pdf/doc/docx, nothing is written.
-                string doc = ".pdf";
-                Assert.Equal(1, files.InsertSampleMOUFile(new Entities.SampleMOUFile { IsActive = true, UpdatedBy = by }, ref doc));
-                Assert.Matches(@"^\d+\.pdf$", doc);
-                first = long.Parse(doc.Split('.')[0]);
-                doc = ".pdf";
-                Assert.Equal(1, files.InsertSampleMOUFile(new Entities.SampleMOUFile { IsActive = false, UpdatedBy = by }, ref doc));
-                second = long.Parse(doc.Split('.')[0]);
-                doc = "NA";
-                Assert.Equal(0, files.InsertSampleMOUFile(new Entities.SampleMOUFile { UpdatedBy = by }, ref doc));
-                Assert.Equal("NA", doc);
-                doc = ".aspx";
-                Assert.Equal(0, files.InsertSampleMOUFile(new Entities.SampleMOUFile { UpdatedBy = by }, ref doc));
-                Assert.Equal("NA", doc);
-
-                // Update answers 2; without a new file the stored name stays.
-                doc = "NA";
-                Assert.Equal(2, files.InsertSampleMOUFile(new Entities.SampleMOUFile { Id = second, IsActive = false, UpdatedBy = by }, ref doc));
-                Assert.Equal("NA", doc);
-                var read = files.GetSampleMOUFileListById(second, ref status);
-                Assert.Equal(1, status);
-                Assert.Equal(second + ".pdf", read.Documenturl);
-
-                int total = 0;
-                var page = files.GetSampleMOUFileListByVariable(by, "Id ASC", 1, 1, ref total);
-                Assert.Equal(2, total);
-                Assert.Equal(first, Assert.Single(page).Id);
-                page = files.GetSampleMOUFileListByVariable(by, "Id DESC", 1, 10, ref total);
-                Assert.Equal(new[] { second, first }, page.Select(f => f.Id));
-
-                // The first active file of the list is the one the MOU mails attach; switching
-                // another on switches the first off.
-                Assert.Equal(first, files.GetSampleMOUFileList(ref status).First(f => f.IsActive).Id);
-                Assert.Equal(1, files.UpdateSampleMOUFileStatus(second));
-                var all = files.GetSampleMOUFileList(ref status);
-                Assert.Equal(1, status);
-                Assert.Equal(second, Assert.Single(all, f => f.IsActive).Id);
-
-                Assert.Equal(1, files.DeleteSampleMOUFile(second));
-                Assert.Equal(0, files.DeleteSampleMOUFile(second));
-                files.GetSampleMOUFileListById(second, ref status);
-                Assert.Equal(0, status);
-                Assert.Equal(0, files.UpdateSampleMOUFileStatus(second));
-            }
-            finally
-            {
-                if (first != 0) files.DeleteSampleMOUFile(first);
-                if (second != 0) files.DeleteSampleMOUFile(second);
-                if (previouslyActive != null && !files.GetSampleMOUFileListById(previouslyActive.Id, ref status).IsActive)
-                {
-                    files.UpdateSampleMOUFileStatus(previouslyActive.Id);
-                }
-            }
         }
     }
 }

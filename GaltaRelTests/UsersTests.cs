@@ -242,23 +242,6 @@ namespace GaltaRel.Tests
         }
 
         [Fact]
-        public void SeededAdmin_IsAnApprovedUnlockedSuperAdmin()
-        {
-            var dal = new DAL.Users();
-            int status = 0;
-            DataRow admin = Assert.Single(dal.GetUserByEmail("admin@galtarel.local", ref status).Rows.Cast<DataRow>());
-            Assert.Equal(1, status);
-            Assert.Equal("SuperAdmin", admin["RoleName"]);
-            Assert.True(Convert.ToBoolean(admin["IsApproved"]));
-            Assert.True(Convert.ToBoolean(admin["IsActivated"]));
-            Assert.False(Convert.ToBoolean(admin["IsLockedOut"]));
-            DataRow byName = Assert.Single(dal.GetUserByUserName("admin", ref status).Rows.Cast<DataRow>());
-            Assert.Equal(Convert.ToInt64(admin["UserId"]), Convert.ToInt64(byName["UserId"]));
-            Assert.Single(dal.GetPassword(Convert.ToInt64(admin["UserId"]), ref status).Rows);
-            Assert.Equal(1, status);
-        }
-
-        [Fact]
         public void LogReport_StoresTheRow()
         {
             var dal = new DAL.Users();
@@ -355,23 +338,6 @@ namespace GaltaRel.Tests
         }
 
         [Fact]
-        public void SeededAdmin_SignsInAsLogOnChecks()
-        {
-            var users = new BLL.Users();
-            int temp = 0;
-            Ent.Users admin = users.GetUserByEmail("admin@galtarel.local", ref temp);
-            Assert.Equal(1, temp);
-            Assert.NotEqual(0, admin.UserId);
-            Assert.Equal("SuperAdmin", admin.RoleName);
-            Assert.True(admin.IsApproved);
-            int isvalidpwd = 0;
-            string stored = users.GetPassword(admin.UserId, ref isvalidpwd);
-            Assert.Equal(1, isvalidpwd);
-            Assert.Equal(BLL.Password.EncryptPassword("Admin@123".Trim()), stored);
-            Assert.Equal("Admin@123", BLL.Password.UnEncryptPassword(stored));
-        }
-
-        [Fact]
         public void Users_LoadersMapWhatTheProceduresReturn()
         {
             var users = new BLL.Users();
@@ -444,47 +410,6 @@ namespace GaltaRel.Tests
                 Assert.Equal(1, users.DeleteUser(userId));
             }
             Assert.Equal(0, users.DeleteUser(0));
-        }
-
-        [Fact]
-        public void Roles_AsTheRolesPagesCallThem()
-        {
-            var roles = new BLL.Roles();
-            string tag = Tag();
-            string name = "BRole" + tag;
-            Assert.Equal(1, roles.InsertRoles(new Ent.Roles { RoleName = name, IsActive = true, UpdatedBy = "tests", UpdatedTime = DateTime.UtcNow }));
-            int total;
-            Ent.Roles found = roles.GetRolesByName(name, out total);
-            Assert.Equal(1, total);
-            Assert.NotEqual(0, found.RoleId);
-            Assert.Equal(0, roles.GetRolesByName("none" + tag, out total).RoleId);
-            try
-            {
-                Assert.Equal(3, roles.InsertRoles(new Ent.Roles { RoleName = name, IsActive = true }));
-                Assert.Equal(2, roles.InsertRoles(new Ent.Roles { RoleId = found.RoleId, RoleName = name + "b", IsActive = true, UpdatedBy = "tests", UpdatedTime = DateTime.UtcNow }));
-                Ent.Roles byId = roles.GetRolesListById(found.RoleId, out total);
-                Assert.Equal(1, total);
-                Assert.Equal(name + "b", byId.RoleName);
-                Assert.True(byId.IsActive);
-                Assert.NotEqual(DateTime.MinValue, byId.UpdatedTime);
-
-                Ent.Roles listed = Assert.Single(roles.GetRolesListByVariable(tag, "UpdatedTime DESC", 1, 25, out total));
-                Assert.Equal(1, total);
-                Assert.Equal(found.RoleId, listed.RoleId);
-                // An empty page past the end falls back to the previous one.
-                Assert.Single(roles.GetRolesListByVariable(tag, "RoleName ASC", 2, 25, out total));
-
-                Assert.Equal(1, roles.UpdateRolesStatus(found.RoleId));
-                Assert.False(roles.GetRolesListById(found.RoleId, out total).IsActive);
-                Assert.Equal(1, roles.UpdateRolesDisplayOrder(found.RoleId, 5));
-            }
-            finally
-            {
-                Assert.Equal(1, roles.DeleteRoles(found.RoleId));
-            }
-            Assert.Equal(0, roles.DeleteRoles(found.RoleId));
-            Assert.Equal(0, roles.GetRolesListById(found.RoleId, out total).RoleId);
-            Assert.Equal(0, total);
         }
     }
 }

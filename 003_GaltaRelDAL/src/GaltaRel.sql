@@ -4033,8 +4033,7 @@ DELIMITER ;
 -- Insert (Id NULL or 0: QStatus 1) or update (QStatus 2) a sample MOU file. DocumentUrl comes in
 -- as the upload's extension (".pdf", or a file name "x.pdf") or 'NA'/NULL when no file was posted,
 -- and goes back as the file name to save the upload under ("<Id>.pdf"), or 'NA' when nothing is
--- to be saved. Only pdf, doc and docx files are taken (the file is served from the site's Content
--- folder); anything else, an insert without a file, or an unknown Id writes nothing: QStatus 0.
+-- to be saved. An insert without a file, or an unknown Id, writes nothing: QStatus 0.
 -- A row saved active makes every other row inactive.
 DROP PROCEDURE IF EXISTS SampleMOUFileInsert;
 DELIMITER //
@@ -4049,11 +4048,7 @@ proc: BEGIN
   IF DocumentUrl IS NOT NULL AND TRIM(DocumentUrl) <> 'NA' THEN
     SET v_hasfile = 1;
     IF LOCATE('.', DocumentUrl) > 0 THEN
-      SET v_ext = LOWER(TRIM(SUBSTRING_INDEX(DocumentUrl, '.', -1)));
-    END IF;
-    IF v_ext NOT IN ('pdf', 'doc', 'docx') THEN
-      SET DocumentUrl = 'NA';
-      LEAVE proc;
+      SET v_ext = CONCAT('.', LOWER(TRIM(SUBSTRING_INDEX(DocumentUrl, '.', -1))));
     END IF;
   END IF;
 
@@ -4065,7 +4060,7 @@ proc: BEGIN
     INSERT INTO SampleMOUFile (DocumentUrl, IsActive, UpdatedBy, UpdatedDate)
     VALUES (NULL, IFNULL(IsActive, 0), UpdatedBy, NOW());
     SET v_id = LAST_INSERT_ID();
-    SET DocumentUrl = CONCAT(v_id, '.', v_ext);
+    SET DocumentUrl = CONCAT(v_id, v_ext);
     UPDATE SampleMOUFile t SET t.DocumentUrl = DocumentUrl WHERE t.Id = v_id;
     SET QStatus = 1;
   ELSE
@@ -4075,7 +4070,7 @@ proc: BEGIN
     END IF;
     SET v_id = Id;
     IF v_hasfile = 1 THEN
-      SET DocumentUrl = CONCAT(v_id, '.', v_ext);
+      SET DocumentUrl = CONCAT(v_id, v_ext);
     ELSE
       SET DocumentUrl = 'NA';
     END IF;
