@@ -36,7 +36,7 @@ namespace GaltaRel.Tests
             using (var site = new Site())
             {
                 var response = site.Post(A + "LogOn", "Email", email, "Password", password);
-                Assert.Equal("/Admin/Investors/Index", response.Headers.Location.OriginalString);
+                Assert.Equal("/Admin/Investors", response.Headers.Location.OriginalString);
             }
         }
 
@@ -129,8 +129,11 @@ namespace GaltaRel.Tests
                 Assert.StartsWith(Site.Url + A + "UserValidate?name=" + name + "&id=", link);
 
                 Assert.Contains("Your account is activated successfully.", Site.Text(site.Get(link)));
-                Assert.Contains("User is already activated.", Site.Text(site.Get(link)));
+                string again = Site.Text(site.Get(link));
+                Assert.Contains("User is already activated.", again);
+                Assert.Contains("<h1>Sign in</h1>", Site.Text(site.Get(Regex.Match(again, "href='([^']+)'").Groups[1].Value.TrimStart('/'))));
                 string body = MailBody(email, "Activation Details From Professional  Team");
+                Assert.Contains("<h1>Sign in</h1>", Site.Text(site.Get(Regex.Match(body, "href=\"([^\"]+)\"").Groups[1].Value)));
                 SignsIn(email, Regex.Match(body, "Password: (\\S+) ").Groups[1].Value);
             }
         }

@@ -80,7 +80,7 @@ namespace GaltaRel.Tests
         private static long ActiveSample(Site site)
         {
             var saved = site.Post("Admin/SampleMOUFile/InsertSampleMOUFile", Form("sample.pdf", Encoding.ASCII.GetBytes("%PDF-1.4 " + Tag()), "Id", "0", "IsActive", "true"));
-            Assert.Equal("/Admin/SampleMOUFile/Index", saved.Headers.Location.OriginalString);
+            Assert.Equal("/Admin/SampleMOUFile", saved.Headers.Location.OriginalString);
             string list = Site.Text(site.Get("Admin/SampleMOUFile/SampleMOUFileList?SortColumn=Id&SortOrder=DESC&Items=1"));
             return long.Parse(Regex.Match(list, @"/Content/SampleMOUFile/(\d+)\.pdf").Groups[1].Value);
         }
@@ -91,7 +91,7 @@ namespace GaltaRel.Tests
         {
             using (var site = new Site())
             {
-                foreach (var page in new[] { C + "Index", "Admin/CustomerStatus/Index", "Admin/CustomerDocuments/Index?CustomerId=1", "Admin/CustomerMOU/Index?CustomerId=1" })
+                foreach (var page in new[] { C + "Index", "Admin/Customers", "Admin/CustomerStatus/Index", "Admin/CustomerDocuments/Index?CustomerId=1", "Admin/CustomerMOU/Index?CustomerId=1" })
                 {
                     var response = site.Get(page);
                     Assert.Equal(HttpStatusCode.Found, response.StatusCode);
@@ -245,6 +245,7 @@ namespace GaltaRel.Tests
                 string strings = ZipText(xlsx, "xl/sharedStrings.xml");
                 Assert.True(strings.IndexOf(tag + "A") > strings.IndexOf("CustomerNo") && strings.IndexOf(tag + "A") < strings.IndexOf(tag + "B"));
                 Assert.DoesNotContain("Password", strings);
+                Assert.DoesNotContain("alert-danger", Site.Text(site.Get(C + "Index")));
             }
         }
 

@@ -23,6 +23,7 @@ namespace GaltaRel.Tests
                 string page = Site.Text(site.Get(index));
                 long id = AdminInv.Ids(site.Get(index), @"invEdit\((\d+)\)").Single();
                 Assert.Contains("<td>Passport " + tag + "</td>", page);
+                Assert.Contains("onclick=\"this.form.DocumentId.value = 0\">New<", page);
                 Assert.Contains("%PDF-1.4 passport.pdf", Site.Text(site.Get("Content/InvestorDocuments/" + id + ".pdf")));
 
                 var edit = AdminInv.Json(site.Post("Admin/InvestorDocuments/EditInvestorDocuments", "DocumentId", id.ToString()));
@@ -54,6 +55,8 @@ namespace GaltaRel.Tests
 
                 site.Post(review, "DocumentId", id, "Status", "Reject", "InvestorId", investor.ToString(), "RejectionReason", "blurry " + tag);
                 Assert.Contains("<td>blurry " + tag + "</td>", Site.Text(site.Get(list)));
+                site.Post("Admin/InvestorDocuments/InsertInvestorDocuments", "InvestorId", investor.ToString(), "DocumentId", id, "DocumentName", "Id card 2");
+                Assert.Contains("<td>blurry " + tag + "</td>", Site.Text(site.Get(list)));
                 var mail = Site.MailsTo(tag + "@inv.test").Single();
                 Assert.Equal("Your document was not accepted", (string)mail["subject"]);
                 Assert.Contains("Blurry " + tag, (string)Site.Mail((string)mail["uuid"])["body"]);
@@ -77,10 +80,15 @@ namespace GaltaRel.Tests
 
                 string review = "Admin/InvestorMOU/UpdateInvestorMOUStatus";
                 site.Post(review, "Id", id, "Status", "Reject", "InvestorId", investor.ToString(), "RejectionReason", "unsigned " + tag);
-                Assert.Contains("<td>unsigned " + tag + "</td>", Site.Text(site.Get(index)));
+                string rejected = Site.Text(site.Get(index));
+                Assert.Contains("<td>Reject</td>", rejected);
+                Assert.Contains("<td>unsigned " + tag + "</td>", rejected);
+                Assert.Contains("onclick=\"this.form.Id.value = 0\">New<", rejected);
                 Assert.Contains("Unsigned " + tag, (string)Site.Mail((string)Site.MailsTo(tag + "@inv.test").Single()["uuid"])["body"]);
                 Assert.True((bool)AdminInv.Json(site.Post(review, "Id", id, "Status", "Verified", "InvestorId", investor.ToString()))["success"]);
-                Assert.DoesNotContain("unsigned " + tag, Site.Text(site.Get(index)));
+                string accepted = Site.Text(site.Get(index));
+                Assert.Contains("<td>Verified</td>", accepted);
+                Assert.DoesNotContain("unsigned " + tag, accepted);
 
                 Assert.Equal("Sent Mail successfully.", (string)AdminInv.Json(site.Post("Admin/InvestorMOU/CustomerVerifySendMail", "InvestorId", investor.ToString()))["message"]);
                 Assert.Equal("Your signed MOU is verified", (string)Site.MailsTo(tag + "@inv.test").First["subject"]);
@@ -176,7 +184,9 @@ namespace GaltaRel.Tests
             {
                 long id = UploadSample(site, true);
                 string toggle = "UpdateSampleMOUFileStatus', { Id: " + id + " })\">";
-                Assert.Contains(toggle + "Active<", Site.Text(site.Get("Admin/SampleMOUFile/Index?SortColumn=Id&SortOrder=DESC")));
+                string index = Site.Text(site.Get("Admin/SampleMOUFile/Index?SortColumn=Id&SortOrder=DESC"));
+                Assert.Contains(toggle + "Active<", index);
+                Assert.Contains("onclick=\"this.form.Id.value = 0\">New<", index);
                 Assert.Contains("%PDF-1.4 mou.pdf", Site.Text(site.Get("Content/SampleMOUFile/" + id + ".pdf")));
                 Assert.Equal(id + ".pdf", (string)AdminInv.Json(site.Post("Admin/SampleMOUFile/EditSampleMOUFile", "Id", id.ToString()))["objsampleMOUFile"]["Documenturl"]);
 

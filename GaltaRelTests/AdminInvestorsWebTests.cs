@@ -191,6 +191,7 @@ namespace GaltaRel.Tests
                 Assert.Contains(">" + tag + "@inv.test<", strings);
                 Assert.Contains(">" + tag + "b@inv.test<", strings);
                 Assert.True(strings.IndexOf(">Alpha<") < strings.IndexOf(">Beta<"));
+                Assert.DoesNotContain("alert-danger", Site.Text(site.Get("Admin/Investors/Index")));
             }
         }
 
@@ -212,6 +213,7 @@ namespace GaltaRel.Tests
                 Assert.Contains("<td>" + name + "x</td>", page);
                 Assert.Contains("Id: " + id + " })\">Off</button>", page);
                 Assert.Contains("value=\"77\"", page);
+                Assert.Contains("onclick=\"this.form.Id.value = 0\">New<", page);
 
                 Assert.True((bool)AdminInv.Json(site.Post("Admin/InvestorStatus/DeleteInvestorStatus", "Id", id.ToString()))["result"]);
                 Assert.Contains("No statuses found.", Site.Text(site.Get(list)));
@@ -238,6 +240,7 @@ namespace GaltaRel.Tests
                 string page = Site.Text(site.Get(list));
                 Assert.Contains("<td>" + name + "x</td>", page);
                 Assert.Contains("RoleId: " + id + " })\">Off</button>", page);
+                Assert.Contains("onclick=\"this.form.RoleId.value = 0\">New<", page);
 
                 Assert.True((bool)AdminInv.Json(site.Post("Admin/Roles/DeleteRoles", "RoleId", id.ToString()))["result"]);
                 Assert.Contains("No roles found.", Site.Text(site.Get(list)));

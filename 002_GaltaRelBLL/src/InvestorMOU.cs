@@ -123,6 +123,7 @@ namespace GaltaRel.BLL
             objInvestorMOU.Id = dr["Id"] != DBNull.Value ? Convert.ToInt64(dr["Id"]) : 0;
             objInvestorMOU.InvestorId = dr["InvestorId"] != DBNull.Value ? Convert.ToInt64(dr["InvestorId"]) : 0;
             objInvestorMOU.DocumentUrl = dr["DocumentUrl"] != DBNull.Value ? dr["DocumentUrl"].ToString() : null;
+            objInvestorMOU.Status = dr["Status"] != DBNull.Value ? dr["Status"].ToString() : null;
             objInvestorMOU.RejectionReason = dr["RejectionReason"] != DBNull.Value ? dr["RejectionReason"].ToString() : null;
             objInvestorMOU.InsertedBy = dr["InsertedBy"] != DBNull.Value ? dr["InsertedBy"].ToString() : null;
             objInvestorMOU.InsertedDate = dr["InsertedDate"] != DBNull.Value ? Convert.ToDateTime(dr["InsertedDate"]) : DateTime.MinValue;

@@ -1896,7 +1896,7 @@ DELIMITER ;
 
 -- ============================== InvestorDocuments ==============================
 
--- Admin upload. No id: new document of InvestorId (1); id: update (2; no new file keeps the stored one);
+-- Admin upload. No id: new document of InvestorId (1); id: update (2; no new file, status or reason keeps the stored one);
 -- unknown investor or document: 0. DocumentUrl in: the file's extension, or 'NA' for no file;
 -- out: the name to save the upload under ("<DocumentId>.<ext>"), or 'NA' when no file is stored.
 DROP PROCEDURE IF EXISTS InvestorDocumentsInsert;
@@ -1936,7 +1936,7 @@ BEGIN
     SET v_file = InvestorUploadFileName(DocumentId, DocumentUrl);
     UPDATE InvestorDocuments d
        SET d.DocumentName = DocumentName, d.DocumentUrl = IFNULL(v_file, d.DocumentUrl),
-           d.DocumentStatus = IFNULL(DocumentStatus, d.DocumentStatus), d.RejectionReason = RejectionReason,
+           d.DocumentStatus = IFNULL(DocumentStatus, d.DocumentStatus), d.RejectionReason = IFNULL(RejectionReason, d.RejectionReason),
            d.AdminComments = AdminComments, d.UpdatedBy = UpdatedBy, d.UpdatedDate = IF(UpdatedDate IS NULL OR UpdatedDate < '1900-01-01', NOW(), UpdatedDate)
      WHERE d.DocumentId = DocumentId;
     SET QStatus = 2, DocumentUrl = IFNULL(v_file, 'NA');

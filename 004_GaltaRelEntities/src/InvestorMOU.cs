@@ -7,6 +7,7 @@ namespace GaltaRel.Entities
         public long Id { get; set; }
         public long InvestorId { get; set; }
         public string DocumentUrl { get; set; }
+        public string Status { get; set; }
         public string RejectionReason { get; set; }
         public string InsertedBy { get; set; }
         public DateTime InsertedDate { get; set; }

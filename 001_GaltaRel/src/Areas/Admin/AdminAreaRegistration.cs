@@ -15,9 +15,15 @@ namespace GaltaRel.Areas.Admin
         public override void RegisterArea(AreaRegistrationContext context)
         {
             context.MapRoute(
+                "Admin_logon",
+                "Admin",
+                new { controller = "Account", action = "LogOn" },
+                new[] { "GaltaRel.Areas.Admin.Controllers" }
+            );
+            context.MapRoute(
                 "Admin_default",
                 "Admin/{controller}/{action}/{id}",
-                new { controller = "Account", action = "LogOn", id = UrlParameter.Optional },
+                new { controller = "Account", action = "Index", id = UrlParameter.Optional },
                 new[] { "GaltaRel.Areas.Admin.Controllers" }
             );
         }

@@ -407,7 +407,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                                         bodyText.Append("<p>Dear " + obuser.FirstName + ", <br /><br />" +
                                            "Your account is activated and password is reset, please find the details below. <br />");
                                         bodyText.Append("<br />Email: " + obuser.Email + "<br />Password: " + rp +
-                                            " <br /><br /><a href=\"" + ConfigurationManager.AppSettings["baseurl"] + "Admin/Account/Logon\">Click here to Login.</a><br /><br />");
+                                            " <br /><br /><a href=\"" + ConfigurationManager.AppSettings["baseurl"] + "Admin/Account/LogOn\">Click here to Login.</a><br /><br />");
                                         bodyText.Append("Thank You,<br />Professional  Team</p>");
                                         Common.SendMail(obuser.Email, "Activation Details From Professional  Team", bodyText.ToString());
 
@@ -422,7 +422,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                             }
                             else
                             {
-                                ViewBag.message = "<div >User is already activated. <br/>Please click here to <a class=\"red-t\" href='Account/LogOn'>login</a></div>";
+                                ViewBag.message = "<div >User is already activated. <br/>Please click here to <a class=\"red-t\" href='" + Url.Action("LogOn", "Account") + "'>login</a></div>";
                             }
                         }
 

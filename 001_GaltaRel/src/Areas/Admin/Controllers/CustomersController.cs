@@ -324,7 +324,6 @@ namespace GaltaRel.Areas.Admin.Controllers
                         wb.SaveAs(MyMemoryStream);
                         MyMemoryStream.WriteTo(Response.OutputStream);
                         Response.Flush();
-                        Response.End();
                     }
                 }
 

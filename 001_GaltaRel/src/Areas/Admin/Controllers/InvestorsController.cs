@@ -410,7 +410,6 @@ namespace GaltaRel.Areas.Admin.Controllers
                         wb.SaveAs(MyMemoryStream);
                         MyMemoryStream.WriteTo(Response.OutputStream);
                         Response.Flush();
-                        Response.End();
                     }
                 }
             }
