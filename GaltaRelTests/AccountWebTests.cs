@@ -18,11 +18,11 @@ namespace GaltaRel.Tests
         private const string A = "Admin/Account/";
 
         /// <summary>A new SuperAdmin user with that password; returns its e-mail.</summary>
-        private static string NewAdmin(string password, bool approved = true, bool activated = true)
+        private static string NewAdmin(string password, bool approved = true, bool activated = true, string roleIds = "1")
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 12);
             var user = UsersTests.NewUser(tag);
-            user.RoleIds = "1";
+            user.RoleIds = roleIds;
             user.IsApproved = approved;
             user.IsActivated = activated;
             user.Password = BLL.Password.EncryptPassword(password);
@@ -58,6 +58,30 @@ namespace GaltaRel.Tests
                 Assert.Contains("<h1>Sign in</h1>", site.Follow(off));
                 var profile = site.Get(A + "Profile");
                 Assert.Equal("/Admin?str=Admin", profile.Headers.Location.OriginalString);
+            }
+        }
+
+        [Fact]
+        public void AdminPages_RefuseAMadeUpCookie_AndAnotherRoleWhoseNameIsPartOfSuperAdmin()
+        {
+            using (var site = new Site())
+            {
+                site.SetCookie("UserCookie", "abc");
+                foreach (string page in new[] { "Admin/CustomerStatus", "Admin/EmailLogs", "Admin/InvestorStatus", "Admin/Roles", "Admin/Investors", A + "Profile" })
+                {
+                    Assert.StartsWith("/Admin", site.Get(page).Headers.Location.OriginalString);
+                }
+            }
+            var roles = new BLL.Roles();
+            roles.InsertRoles(new Entities.Roles { RoleName = "Admin", IsActive = true, UpdatedBy = "tests" });
+            int found;
+            string email = NewAdmin("Adm@123", roleIds: roles.GetRolesByName("Admin", out found).RoleId.ToString());
+            using (var site = new Site())
+            {
+                site.Post(A + "LogOn", "Email", email, "Password", "Adm@123");
+                Assert.Contains(email, Site.Text(site.Get(A + "Profile")));
+                Assert.Equal("/Admin/Account/Unauthorized", site.Get("Admin/Customers").Headers.Location.OriginalString);
+                Assert.Equal("/Admin/Account/Unauthorized", site.Get("Admin/InvestorMOU?InvestorId=1").Headers.Location.OriginalString);
             }
         }
 
@@ -147,6 +171,10 @@ namespace GaltaRel.Tests
                 Assert.Equal("image/jpeg", image.Content.Headers.ContentType.MediaType);
                 byte[] bytes = await image.Content.ReadAsByteArrayAsync();
                 Assert.Equal(new byte[] { 0xFF, 0xD8 }, bytes.Take(2).ToArray());
+                // Signed out, neither the captcha's text nor a decrypted password is given.
+                Assert.Equal(HttpStatusCode.Found, site.Post(A + "GetCaptcha").StatusCode);
+                Assert.Equal(HttpStatusCode.Found, site.Post(A + "GerPassword", "Password", BLL.Password.EncryptPassword("Pw@987")).StatusCode);
+                site.SignInAdmin();
                 var code = JObject.Parse(Site.Text(site.Post(A + "GetCaptcha")));
                 Assert.Matches("^[0-9A-Z]{5}$", (string)code["stat"]);
 

@@ -131,6 +131,17 @@ namespace GaltaRel.Tests
                 Assert.Contains("<td>Your signed MOU is verified</td>", Site.Text(site.Get(list + "&SortColumn=Subject&SortOrder=DESC&Items=1")));
                 Assert.DoesNotContain("on hold", Site.Text(site.Get(list + "&Search=MOU")));
 
+                // Past a hundred mails: the last page lists the rest, and a search counts what it found.
+                string many = tag + "@many.test";
+                for (int i = 0; i < 101; i++)
+                {
+                    BLL.Common.SendMailBravo(many, "Note", "<p>" + i + "</p>");
+                }
+                string last = Site.Text(site.Get("Admin/EmailLogs/EmailsList?Email=" + many + "&Items=25&PageNo=5"));
+                Assert.Contains("101 record(s), page 5 of 5.", last);
+                Assert.Single(Regex.Matches(last, "<td>Note</td>").Cast<Match>());
+                Assert.Contains("100 record(s), page 1 of 4.", Site.Text(site.Get("Admin/EmailLogs/EmailsList?Email=" + many + "&Search=Note")));
+
                 string uuid = Regex.Match(page, @"invDetails\('([^']+)'\)").Groups[1].Value;
                 string details = Site.Text(site.Get("Admin/EmailLogs/ViewEmailDetails?uuid=" + uuid));
                 Assert.Contains("has been put on hold", details);
@@ -138,6 +149,8 @@ namespace GaltaRel.Tests
                 Assert.Contains("has been put on hold", Site.Text(site.Get("Admin/EmailLogs/ViewEmailDetails?isPartial=true&uuid=" + uuid)));
 
                 string body = (string)Site.Mail(uuid)["body"];
+                // Not from the site's page (no token, see Site.Post): nothing is sent.
+                Assert.Equal(HttpStatusCode.InternalServerError, site.Post("/Admin/EmailLogs/ResendEmail", "uuid", uuid, "subject", "Forged", "toEmail", email, "htmlContent", body).StatusCode);
                 var resent = site.Post("Admin/EmailLogs/ResendEmail", "uuid", uuid, "subject", "Your application is on hold", "toEmail", email, "htmlContent", body);
                 Assert.True((bool)AdminInv.Json(resent)["success"]);
                 var again = Site.MailsTo(email).First;

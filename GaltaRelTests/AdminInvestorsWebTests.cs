@@ -215,6 +215,8 @@ namespace GaltaRel.Tests
                 Assert.Contains("value=\"77\"", page);
                 Assert.Contains("onclick=\"this.form.Id.value = 0\">New<", page);
 
+                // A post that no page of the site made (a leading slash sends it without the pages' token) deletes nothing.
+                Assert.Equal(HttpStatusCode.InternalServerError, site.Post("/Admin/InvestorStatus/DeleteInvestorStatus", "Id", id.ToString()).StatusCode);
                 Assert.True((bool)AdminInv.Json(site.Post("Admin/InvestorStatus/DeleteInvestorStatus", "Id", id.ToString()))["result"]);
                 Assert.Contains("No statuses found.", Site.Text(site.Get(list)));
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using MySqlConnector;
 using Newtonsoft.Json.Linq;
@@ -55,12 +56,36 @@ namespace GaltaRel.Tests
         }
 
         [Fact]
+        public void ContactUs_ABotTheCaptchaOrAnInvalidForm_StoresNothing()
+        {
+            string email = NewEmail();
+            using (var site = new Site())
+            {
+                string form = Site.Text(site.Get("contact-us"));
+                string token = Regex.Match(form, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+                string code = Regex.Match(form, "name=\"ValidationCode\" value=\"([^\"]+)\"").Groups[1].Value;
+                string[] enquiry = { "__RequestVerificationToken", token, "ValidationCode", code, "Name", "Visitor", "Email", email, "Description", "Spam" };
+                var bot = site.Post("User/Home/ContactUs", enquiry.Concat(new[] { "Honeypot", "filled", "g-recaptcha-response", "ok" }).ToArray());
+                Assert.Equal("/contact-us", bot.Headers.Location.OriginalString);
+                var invalid = site.Post("User/Home/ContactUs", enquiry.Concat(new[] { "IsActive", "maybe", "ClientValidationStatus", "true", "g-recaptcha-response", "ok" }).ToArray());
+                Assert.Equal("/contact-us", invalid.Headers.Location.OriginalString);
+                Assert.Contains("reCAPTCHA validation failed", site.Follow(site.Post("User/Home/ContactUs", enquiry.Concat(new[] { "g-recaptcha-response", "" }).ToArray())));
+            }
+            int status = 0;
+            Assert.DoesNotContain(new BLL.Enquiries().GetEnquiriesList(ref status), e => e.Email == email);
+        }
+
+        [Fact]
         public void ContactUsJson_StoresAndMailsTheTemplate_OrSaysTheTemplateIsMissing()
         {
             using (var site = new Site())
             {
                 string email = NewEmail();
-                var answer = JObject.Parse(Site.Text(site.Post("User/Home/insertContactusjson", "Name", "Chat", "Email", email, "Description", "Hi")));
+                // Not from the site's own page (no anti-forgery token): refused, nothing sent.
+                Assert.NotEqual(HttpStatusCode.OK, site.Post("User/Home/insertContactusjson", "Name", "Chat", "Email", email, "Description", "Hi").StatusCode);
+                Assert.Empty(Site.MailsTo(email));
+                string token = Regex.Match(Site.Text(site.Get("")), "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+                var answer = JObject.Parse(Site.Text(site.Post("User/Home/insertContactusjson", "__RequestVerificationToken", token, "Name", "Chat", "Email", email, "Description", "Hi")));
                 Assert.True((bool)answer["Status"]);
                 Assert.Equal("Thank you for contacting us", (string)Site.MailsTo(email).Single()["subject"]);
 
@@ -68,7 +93,7 @@ namespace GaltaRel.Tests
                 SetTemplateActive(false);
                 try
                 {
-                    answer = JObject.Parse(Site.Text(site.Post("User/Home/insertContactusjson", "Name", "Chat", "Email", missing, "Description", "Hi")));
+                    answer = JObject.Parse(Site.Text(site.Post("User/Home/insertContactusjson", "__RequestVerificationToken", token, "Name", "Chat", "Email", missing, "Description", "Hi")));
                 }
                 finally
                 {

@@ -79,7 +79,7 @@ namespace GaltaRel.Tests
 
                 Assert.True((bool)Json(site.Post("User/Investors/SendEmailOTP", "Email", email, "FirstName", "Ann"))["success"]);
                 var mail = Site.MailsTo(email).Single();
-                Assert.Equal("Your verification code", (string)mail["subject"]);
+                Assert.Equal("Your verification code |  GaltaRel", (string)mail["subject"]);
                 string code = Regex.Match((string)Site.Mail((string)mail["uuid"])["body"], @"<b>(\d{6})</b>").Groups[1].Value;
                 string wrong = code == "000000" ? "111111" : "000000";
                 Assert.False((bool)Json(site.Post("User/Investors/VerifyEmailOTP", "OTP", wrong))["success"]);
@@ -113,6 +113,12 @@ namespace GaltaRel.Tests
                 string page = LogIn(site, email);
                 Assert.StartsWith("/investorlog-in?eid=", page);
                 Assert.Contains("Invest: Lena Lee", Site.Text(site.Get(page)));
+                // The investor's ticket opens no admin page, and the page needs the investor's session.
+                Assert.Equal("/Admin", site.Get("Admin/Roles").Headers.Location.OriginalString);
+                using (var stranger = new Site())
+                {
+                    Assert.Equal("/log-in", stranger.Get(page).Headers.Location.OriginalString);
+                }
 
                 SetStatus(email, "Document Verified");
                 Assert.StartsWith("/invest-final?eid=", LogIn(site, email));
@@ -228,6 +234,12 @@ namespace GaltaRel.Tests
                 var denied = otherSite.Get("User/Investors/DownloadDocument?documentId=" + documentId);
                 Assert.StartsWith("/invest-final?eid=", denied.Headers.Location.OriginalString);
                 Assert.Contains("Access denied - This document does not belong to you.", otherSite.Follow(denied));
+                // Nor are the first investor's documents, pages or details listed, added to, deleted or changed.
+                Assert.False((bool)Json(otherSite.Get("User/Investors/GetInvestorDocumentsJson?InvestorId=" + InvestorId(email)))["success"]);
+                Assert.False((bool)Json(otherSite.Post("User/Investors/InsertInvestorDocumentsAjax", new MultipartFormDataContent { { new StringContent(eid), "eid" }, { new StringContent("Forged"), "DocumentName" } }))["success"]);
+                Assert.False((bool)Json(otherSite.Post("User/Investors/DeleteInvestorDocuments", "DocumentId", documentId.ToString()))["success"]);
+                Assert.Equal("/log-in", otherSite.Get("invest-final?eid=" + eid).Headers.Location.OriginalString);
+                Assert.False((bool)Json(otherSite.Post("User/Investors/UpdateInvestmentAmount", "Email", email, "Quantity", "1", "USDAmount", "1"))["success"]);
 
                 Assert.True((bool)Json(site.Post("User/Investors/DeleteInvestorDocuments", "DocumentId", documentId.ToString()))["success"]);
                 Assert.Empty(JObject.Parse(Site.Text(site.Get("User/Investors/GetInvestorDocumentsJson?InvestorId=" + InvestorId(email))))["documents"]);
@@ -240,19 +252,27 @@ namespace GaltaRel.Tests
             string ssn = "SSN-" + Guid.NewGuid().ToString("N").Substring(0, 10), email = NewEmail("cust");
             using (var site = new Site())
             {
-                var insert = site.Post("User/Investors/InsertCustomers", "Name", "Carl Cust", "Email", email, "PhoneNo", "555-0199", "SSNNo", ssn, "City", "Reno");
+                // Nothing is stored before the reCAPTCHA check (the stand-in at ReCaptcha.VerifyUrl refuses an empty response).
+                var noCaptcha = site.Post("User/Investors/InsertCustomers", "Name", "Carl Cust", "Email", email, "SSNNo", ssn);
+                Assert.Contains("Google reCaptcha validation failed!", site.Follow(noCaptcha));
+                int found = 0;
+                Assert.Equal(0, new BLL.Customers().GetCustomerBySSNNO(ssn, ref found).CustomerId);
+
+                var insert = site.Post("User/Investors/InsertCustomers", "Name", "Carl Cust", "Email", email, "PhoneNo", "555-0199", "SSNNo", ssn, "City", "Reno", "g-recaptcha-response", "ok");
                 Assert.Equal("/thankyou", insert.Headers.Location.OriginalString);
                 Assert.Contains("Successfully Added Record.", site.Follow(insert));
+                string password = BLL.Password.UnEncryptPassword(new BLL.Customers().GetCustomerBySSNNO(ssn, ref found).Password);
+                Assert.Equal(8, password.Length);
+                Assert.NotEqual("DEFAULT_PASSWORD_PLACEHOLDER", password);
 
-                // The same SSN again is not stored, and falls through to the reCAPTCHA check (the stand-in
-                // at ReCaptcha.VerifyUrl refuses an empty response).
-                var again = site.Post("User/Investors/InsertCustomers", "Name", "Carl Again", "SSNNo", ssn);
-                Assert.Contains("Google reCaptcha validation failed!", site.Follow(again));
+                // The same SSN again is not stored.
+                var again = site.Post("User/Investors/InsertCustomers", "Name", "Carl Again", "SSNNo", ssn, "g-recaptcha-response", "ok");
+                Assert.Contains("Data Error", site.Follow(again));
 
                 string profile = Site.Text(site.Get("profile?SSNNo=" + ssn));
                 Assert.Contains("value=\"Reno\"", profile);
                 string customerId = Regex.Match(profile, "name=\"CustomerId\" value=\"(\\d+)\"").Groups[1].Value;
-                var update = site.Post("User/Investors/InsertCustomers", "CustomerId", customerId, "Name", "Carl Cust", "SSNNo", ssn, "City", "Vegas");
+                var update = site.Post("User/Investors/InsertCustomers", "CustomerId", customerId, "Name", "Carl Cust", "SSNNo", ssn, "City", "Vegas", "g-recaptcha-response", "ok");
                 Assert.Equal("/profile?SSNNo=" + ssn, update.Headers.Location.OriginalString);
                 string updated = site.Follow(update);
                 Assert.Contains("Successfully Updated Record.", updated);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Net;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -16,19 +17,38 @@ namespace GaltaRel.Tests
     {
         public static readonly string Url = ConfigurationManager.AppSettings["SiteUrl"];
         private readonly HttpClient _http;
+        private readonly CookieContainer _cookies = new CookieContainer();
+        private string _token;
 
         public Site()
         {
-            _http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false })
+            _http = new HttpClient(new HttpClientHandler { CookieContainer = _cookies, AllowAutoRedirect = false })
             {
                 BaseAddress = new Uri(Url),
                 Timeout = TimeSpan.FromMinutes(3)
             };
         }
 
+        /// <summary>Sets a cookie for the site, as a browser that kept it would send it.</summary>
+        public void SetCookie(string name, string value)
+        {
+            _cookies.Add(new Uri(Url), new Cookie(name, value));
+        }
+
         public HttpResponseMessage Get(string path)
         {
+            if (path.Contains("LogOff")) _token = null;
             return _http.GetAsync(path).Result;
+        }
+
+        /// <summary>
+        /// The anti-forgery token the admin pages carry for this visitor as signed in now; posts to
+        /// the admin area send it, as the pages' forms and scripts do.
+        /// </summary>
+        private string Token()
+        {
+            return _token ?? (_token = Regex.Match(Text(_http.GetAsync("Admin/Account/LogOn").Result),
+                "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value);
         }
 
         public HttpResponseMessage Post(string path, params string[] nameValues)
@@ -38,11 +58,15 @@ namespace GaltaRel.Tests
             {
                 form.Add(new KeyValuePair<string, string>(nameValues[i], nameValues[i + 1]));
             }
-            return _http.PostAsync(path, new FormUrlEncodedContent(form)).Result;
+            if (path.StartsWith("Admin/")) form.Add(new KeyValuePair<string, string>("__RequestVerificationToken", Token()));
+            var response = _http.PostAsync(path, new FormUrlEncodedContent(form)).Result;
+            if (path.EndsWith("LogOn")) _token = null; // signed in anew: the token changes with the user
+            return response;
         }
 
         public HttpResponseMessage Post(string path, HttpContent content)
         {
+            if (path.StartsWith("Admin/") && content is MultipartFormDataContent multipart) multipart.Add(new StringContent(Token()), "__RequestVerificationToken");
             return _http.PostAsync(path, content).Result;
         }
 

@@ -389,7 +389,9 @@ namespace GaltaRel.Tests
                 Assert.Equal(1, total);
                 Assert.Equal(1, item.RId);
                 Assert.Equal("Active", item.Status);
-                Assert.Equal("pw-" + tag, BLL.Password.UnEncryptPassword(item.Password));
+                Assert.Null(item.Password);
+                // A page past the last falls back to the previous page.
+                Assert.Equal(userId, Assert.Single(users.GetUserListByVariable(0, null, 0, tag, "Email ASC", 2, 10, ref total)).UserId);
 
                 Assert.Equal("EndUser", Assert.Single(users.GetUserRolesListById(userId, ref total)).RoleName);
                 Assert.Contains(users.GetUserRolesList(ref total), r => r.RoleName == "SuperAdmin");

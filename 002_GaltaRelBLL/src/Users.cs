@@ -350,7 +350,7 @@ namespace GaltaRel.BLL
 
             if (dt.Rows.Count == 0 && PageNo > 1)
             {
-                dt = _users.GetUserListByVariable(UserId, RoleIds, IsActivated, Search, Sort, PageNo, Items, ref Total);
+                dt = _users.GetUserListByVariable(UserId, RoleIds, IsActivated, Search, Sort, PageNo - 1, Items, ref Total);
             }
             // Total == -1 is treated as a failed query, and any rows returned with it are ignored.
             if (dt.Rows.Count != 0 && Total != -1)
@@ -366,9 +366,7 @@ namespace GaltaRel.BLL
                     objUser.FirstName = dr["FirstName"] != DBNull.Value ? dr["FirstName"].ToString() : "";
                     objUser.LastName = dr["LastName"] != DBNull.Value ? dr["LastName"].ToString() : "";
                     objUser.UserNumber = dr["UserNumber"] != DBNull.Value ? dr["UserNumber"].ToString() : "";
-                    // The Password column is copied into each list item, so whatever the data
-                    // layer stores in that column reaches the caller.
-                    objUser.Password = dr["Password"] != DBNull.Value ? dr["Password"].ToString() : "";
+                    // The Password column is not copied: a listing hands no stored password to its caller.
                     objUser.Gender = dr["Gender"] != DBNull.Value ? dr["Gender"].ToString() : "";
                     objUser.DOB = dr["DOB"] != DBNull.Value ? Convert.ToDateTime(dr["DOB"]) : DateTime.MinValue;
                     objUser.Phone = dr["Phone"] != DBNull.Value ? dr["Phone"].ToString() : "";

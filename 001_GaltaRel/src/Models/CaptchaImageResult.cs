@@ -46,20 +46,21 @@ namespace GaltaRel.Models
         }
         public override void ExecuteResult(ControllerContext context)
         {
-            Bitmap objBitmap = new Bitmap(100, 30);
-            Graphics objGraphics = Graphics.FromImage(objBitmap);
-
-            objGraphics.Clear(Color.Gray);
-            string captchaString = GetCaptchaString(5);
-            // Stored before drawing, so each image request replaces the code expected from the
-            // previous one.
-            context.HttpContext.Session["captchastring"] = captchaString;
-            objGraphics.DrawString(captchaString, new Font("MV Boli", 16), new SolidBrush(Color.WhiteSmoke), 2, 2);
-            HttpResponseBase objResponse = context.HttpContext.Response;
-            objResponse.ContentType = "image/jpeg";
-            objBitmap.Save(objResponse.OutputStream, ImageFormat.Jpeg);
-
-            objBitmap.Dispose();
+            using (Bitmap objBitmap = new Bitmap(100, 30))
+            using (Graphics objGraphics = Graphics.FromImage(objBitmap))
+            using (Font objFont = new Font("MV Boli", 16))
+            using (SolidBrush objBrush = new SolidBrush(Color.WhiteSmoke))
+            {
+                objGraphics.Clear(Color.Gray);
+                string captchaString = GetCaptchaString(5);
+                // Stored before drawing, so each image request replaces the code expected from the
+                // previous one.
+                context.HttpContext.Session["captchastring"] = captchaString;
+                objGraphics.DrawString(captchaString, objFont, objBrush, 2, 2);
+                HttpResponseBase objResponse = context.HttpContext.Response;
+                objResponse.ContentType = "image/jpeg";
+                objBitmap.Save(objResponse.OutputStream, ImageFormat.Jpeg);
+            }
         }
     }
 }

@@ -10,7 +10,7 @@ namespace GaltaRel.Models
     {
         public static void RegisterGlobalFilters(GlobalFilterCollection filters)
         {
-            filters.Add(new System.Web.Http.AuthorizeAttribute());
+            filters.Add(new AuthorizeAttribute());
         }
     }
 }

@@ -195,7 +195,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         {
             public override void OnActionExecuting(ActionExecutingContext filterContext)
             {
-                if (filterContext.HttpContext.Request.Cookies["UserCookie"] == null)
+                if (string.IsNullOrEmpty(Models.SessionClass.UserTicket(filterContext.HttpContext.Request.Cookies["UserCookie"])?.UserData))
                 {
                     UrlHelper url = new UrlHelper(filterContext.RequestContext);
                     filterContext.Result = new RedirectResult(url.Action("LogOn", "Account",new {str="Admin" }));
@@ -209,6 +209,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         [AccountController.Authorize]
         [Models.SessionClass.SessionExpireFilter]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult ChangePassword(ChangePasswordModel model)
         {
             try
@@ -222,7 +223,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                         string oldpwd = Password.EncryptPassword(model.OldPassword.Trim());
                         if (oldpwd == dbpassword)
                         {
-                            string pwd = Password.EncryptPassword(model.NewPassword);
+                            string pwd = Password.EncryptPassword(model.NewPassword.Trim());
 
                             long temp = _user.ChangePassword(model.UserId, pwd);
                             if (temp == 1)
@@ -254,7 +255,8 @@ namespace GaltaRel.Areas.Admin.Controllers
             }
             catch
             {
-                ViewBag.Message = "<div class=\"alert alert-danger alert-dismissable\">Failed transaction.</div>";
+                TempData["messageType"] = "error";
+                TempData["message"] = "Failed transaction.";
                 return RedirectToAction("Profile", "Account");
             }
         }
@@ -451,6 +453,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [AccountController.Authorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult CheckProfileEmailAvailability(long UserId, string Email)
         {
             try
@@ -473,7 +476,9 @@ namespace GaltaRel.Areas.Admin.Controllers
             return new CaptchaImageResult();
         }
 
+        [AccountController.Authorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult GetCaptcha()
         {
             try
@@ -488,7 +493,9 @@ namespace GaltaRel.Areas.Admin.Controllers
             }
         }
 
+        [AccountController.Authorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult GerPassword(string Password)
         {
             try

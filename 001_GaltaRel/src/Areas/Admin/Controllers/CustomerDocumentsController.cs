@@ -29,7 +29,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                 if (authCookie != null)
                 {
-                    FormsAuthenticationTicket ticket = FormsAuthentication.Decrypt(authCookie.Value);
+                    FormsAuthenticationTicket ticket = Models.SessionClass.UserTicket(authCookie);
                     if (ticket != null)
                     {
                         usercookie = ticket.UserData;
@@ -101,6 +101,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult InsertCustomerDocuments(Entities.CustomerDocuments objCustomerDocuments, HttpPostedFileBase file, string Name = "")
         {
             try
@@ -147,6 +148,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult EditCustomerDocuments(long DocumentId)
         {
             string html = "";
@@ -175,6 +177,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult CustomerVerifySendMail(long CustomerId = 0)
         {
             try
@@ -207,7 +210,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                 // Step 3: Fetch sample MOU file
                 var mouFile = new BLL.SampleMOUFile();
                 List<Entities.SampleMOUFile> lstSampleMOUFile = new List<Entities.SampleMOUFile>();
-                lstSampleMOUFile = mouFile.GetSampleMOUFileList(ref totalRecords);
+                int sampleTotal = 0;
+                lstSampleMOUFile = mouFile.GetSampleMOUFileList(ref sampleTotal);
                 if (lstSampleMOUFile == null || lstSampleMOUFile.Count == 0)
                 {
                     return Json(new { success = false, message = "No sample MOU file found." });
@@ -238,6 +242,10 @@ namespace GaltaRel.Areas.Admin.Controllers
                     attachmentBytes,
                     attachmentName
                 );
+                if (mailResponse.StartsWith(Common.MailErrorPrefix))
+                {
+                    return Json(new { success = false, status = "error", message = mailResponse });
+                }
 
                 // Step 6: Return success response
                 if (totalRecords == 1)
@@ -257,6 +265,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult UpdateCustomerDocumentsStatus(long DocumentId, string Status = "", long CustomerId = 0, string RejectionReason = "")
         {
 
@@ -308,6 +317,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteCustomerDocuments(long DocumentId)
         {
             string html = "";

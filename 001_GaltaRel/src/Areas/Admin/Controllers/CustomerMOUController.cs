@@ -69,6 +69,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 		}
 		[Authorize]
 		[HttpPost]
+		[ValidateAntiForgeryToken]
 		public ActionResult InsertCustomerMOU(Entities.CustomerMOU objCustomerMOU, HttpPostedFileBase file, string Name = "")
 		{
 			try
@@ -115,6 +116,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
 		[Authorize]
 		[HttpPost]
+		[ValidateAntiForgeryToken]
 		public JsonResult CustomerVerifySendMail(long CustomerId = 0)
 		{
 			try
@@ -142,6 +144,10 @@ namespace GaltaRel.Areas.Admin.Controllers
 
 				
 				string errormessage = Common.SendMailBravo(_lst.Email, _temp.Subject, mailBody.ToString());
+				if (errormessage.StartsWith(Common.MailErrorPrefix))
+				{
+					return Json(new { success = false, messageType = "error", message = errormessage });
+				}
 
 				if (resultCount == 1)
 				{
@@ -161,6 +167,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
 		[Authorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult EditCustomerMOU(long Id)
         {
             string liststr = "";
@@ -192,6 +199,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
 		[Authorize]
 		[HttpPost]
+		[ValidateAntiForgeryToken]
 		public JsonResult UpdateCustomerMOUStatus(long Id, string Status = "", long CustomerId = 0, string RejectionReason = "")
 		{
 			try
@@ -221,6 +229,10 @@ namespace GaltaRel.Areas.Admin.Controllers
 
 					
 					string errormessage = Common.SendMailBravo(_lst.Email, _temp.Subject, mailBody.ToString());
+					if (errormessage.StartsWith(Common.MailErrorPrefix))
+					{
+						return Json(new { success = false, messageType = "error", message = errormessage });
+					}
 				}
 
 				if (result == 1)
@@ -229,7 +241,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 				}
 				else
 				{
-					return Json(new { success = true, messageType = "success", message = "Updated Status successfully  .", status = Status, Id = CustomerId });
+					return Json(new { success = false, messageType = "error", message = "Failed Status the Record" });
 				}
 			}
 			catch (Exception)
@@ -240,6 +252,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
 		[Authorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteCustomerMOU(long Id)
         {
             string liststr = "";
@@ -270,7 +283,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 var authCookie = filterContext.HttpContext.Request.Cookies["UserCookie"];
                 if (authCookie != null)
                 {
-                    var authTicket = FormsAuthentication.Decrypt(authCookie.Value);
+                    var authTicket = Models.SessionClass.UserTicket(authCookie);
                     if (authTicket != null)
                     {
                         userName = authTicket.UserData;

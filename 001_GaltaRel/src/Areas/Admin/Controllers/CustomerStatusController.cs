@@ -14,7 +14,7 @@ namespace GaltaRel.Areas.Admin.Controllers
             public override
             void OnActionExecuting(ActionExecutingContext filterContext)
             {
-                if (filterContext.HttpContext.Request.Cookies["UserCookie"] == null)
+                if (string.IsNullOrEmpty(Models.SessionClass.UserTicket(filterContext.HttpContext.Request.Cookies["UserCookie"])?.UserData))
                 {
                     var urlHelper = new UrlHelper(filterContext.RequestContext);
                     filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));
@@ -59,6 +59,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         //Insert CustomerStatus
         [AuthorizeAttribute()]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult InsertCustomerStatus(CustomerStatus objCustomerStatus)
         {
             try
@@ -95,6 +96,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         //Edit CustomerStatus
         [AuthorizeAttribute()]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult EditCustomerStatus(long Id)
         {
             string HTMLResult = "";
@@ -123,6 +125,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         //CustomerStatus Status
         [AuthorizeAttribute()]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult CustomerStatusStatus(long Id)
         {
             try
@@ -145,6 +148,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
         [AuthorizeAttribute()]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult CustomerStatusUpdateOrderBy(long Id,long OrderNo)
         {
             try
@@ -169,6 +173,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         //Delete CustomerStatus
         [AuthorizeAttribute()]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteCustomerStatus(long Id)
         {
             var result = "";

@@ -77,6 +77,7 @@ namespace GaltaRel.Areas.Admin.Controllers
             return View();
         }
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult InsertCustomers(Entities.Customers objCustomers, HttpPostedFileBase file)
         {
             try
@@ -151,6 +152,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [CustomersController.AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult UpdateCustomerStatus(long CustomerId, string Status = "")
         {
             try
@@ -263,6 +265,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult GetPassword(string Password = "")
         {
             string structure = "";
@@ -279,6 +282,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteCustomers(long CustomerId)
         {
             string structure = "";
@@ -332,6 +336,7 @@ namespace GaltaRel.Areas.Admin.Controllers
             catch (Exception ex)
             {
                 TempData["message"] = "<div class=\"alert alert-danger alert-dismissible fade show\" role=\"alert\">" + ex.Message + "<button type=\"button\" class=\"btn-close\" data-bs-dismiss=\"alert\" aria-label=\"Close\"></button></ div>";
+                Response.Redirect(Url.Action("Index", "Customers"), false);
             }
         }
 
@@ -345,7 +350,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 var MyCookie = filterContext.HttpContext.Request.Cookies["UserCookie"];
                 if (MyCookie != null)
                 {
-                    var ticket = FormsAuthentication.Decrypt(MyCookie.Value);
+                    var ticket = Models.SessionClass.UserTicket(MyCookie);
                     if (ticket != null)
                     {
                         UserRoleId = ticket.UserData;
@@ -361,7 +366,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 else
                 {
                     string test = "SuperAdmin,";
-                    if (!test.Contains(UserRoleId))
+                    if (!test.Split(',').Contains(UserRoleId))
                     {
                         var objurl = new UrlHelper(filterContext.RequestContext);
                         filterContext.Result = new RedirectResult(objurl.Action("Unauthorized", "Account", new { area = "Admin" }));

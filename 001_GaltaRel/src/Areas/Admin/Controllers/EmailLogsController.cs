@@ -59,6 +59,8 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                 List<string> queryParams = new List<string>();
                 queryParams.Add("limit=100");
+                // The hundred that hold this page; the page is taken from them below.
+                queryParams.Add("offset=" + ((PageNo - 1) * Items / 100 * 100));
 
                 if (!string.IsNullOrEmpty(Email))
                     queryParams.Add("email=" + Uri.EscapeDataString(Email));
@@ -199,9 +201,9 @@ namespace GaltaRel.Areas.Admin.Controllers
                         }
 
                         sentEmails = SortSentEmails(sentEmails, SortColumn, SortOrder);
-                        ViewBag.total = jsonObject["count"]?.Value<long>() ?? sentEmails.Count;
+                        ViewBag.total = string.IsNullOrEmpty(Search) ? (jsonObject["count"]?.Value<long>() ?? sentEmails.Count) : sentEmails.Count;
 
-                        int skipCount = (PageNo - 1) * Items;
+                        int skipCount = (PageNo - 1) * Items % 100;
                         sentEmails = sentEmails.Skip(skipCount).Take(Items).ToList();
                     }
                     catch (JsonException jsonEx)
@@ -261,6 +263,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [Authorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ValidateInput(false)]
         public async Task<ActionResult> ResendEmail(string uuid, string subject, string toEmail, string htmlContent)
         {
@@ -440,7 +443,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         {
             public override void OnActionExecuting(ActionExecutingContext filterContext)
             {
-                if (filterContext.HttpContext.Request.Cookies["UserCookie"] == null)
+                if (string.IsNullOrEmpty(Models.SessionClass.UserTicket(filterContext.HttpContext.Request.Cookies["UserCookie"])?.UserData))
                 {
                     UrlHelper urlHelper = new UrlHelper(filterContext.RequestContext);
                     filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));

@@ -29,10 +29,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                 HttpCookie authCookie = filterContext.HttpContext.Request.Cookies["UserCookie"];
                 if (authCookie != null)
                 {
-                    // FormsAuthentication.Decrypt throws on a malformed value and returns null for
-                    // an expired ticket only in some cases. A throw here is not caught by this
-                    // filter.
-                    FormsAuthenticationTicket authTicket = FormsAuthentication.Decrypt(authCookie.Value);
+                    // UserTicket is null for a malformed value and for an expired ticket.
+                    FormsAuthenticationTicket authTicket = Models.SessionClass.UserTicket(authCookie);
                     if (authTicket != null)
                     {
                         userData = authTicket.UserData; // Retrieve the userData (Roles)
@@ -116,6 +114,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult InsertInvestorDocuments(GaltaRel.Entities.InvestorDocuments objInvestorDocuments, HttpPostedFileBase file, string Name = "")
         {
             try
@@ -170,6 +169,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult EditInvestorDocuments(long DocumentId)
         {
             string html = "";
@@ -201,6 +201,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult CustomerVerifySendMail(long InvestorId = 0)
         {
 
@@ -262,10 +263,12 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                 // Send email 
                 string rt_ = GaltaRel.BLL.Common.SendMailBravoWithAttachment(lstInvestorsList.Email, objMailTemplate.Subject, sb.ToString(), attachmentBytes, attachmentFileName);
+                if (rt_.StartsWith(GaltaRel.BLL.Common.MailErrorPrefix))
+                {
+                    return Json(new { result = false, alertType = "error", message = rt_ });
+                }
 
-
-                // Both branches report success. The text differs only on whether `total` equals 1,
-                // and the send result in rt_ is not examined.
+                // Both branches report success. The text differs only on whether `total` equals 1.
                 if (total == 1)
                 {
                     return Json(new { result = true, alertType = "success", message = "Sent Mail successfully.", InvestorId = InvestorId });
@@ -283,6 +286,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult UpdateInvestorDocumentsStatus(long DocumentId, string Status = "", long InvestorId = 0, string RejectionReason = "")
         {
             try
@@ -327,15 +331,14 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                 }
 
-                // Both branches report success. The only difference is the trailing spaces in the
-                // message.
+                // A status that was not stored (result other than 1) is reported as a failure.
                 if (result == 1)
                 {
                     return Json(new { result = true, alertType = "success", message = "Updated Status successfully.", Status = Status, InvestorId = InvestorId });
                 }
                 else
                 {
-                    return Json(new { result = true, alertType = "success", message = "Updated Status successfully  .", Status = Status, InvestorId = InvestorId });
+                    return Json(new { result = false, alertType = "error", message = "Failed Status the Record" });
                 }
 
             }
@@ -349,6 +352,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteInvestorDocuments(long DocumentId)
         {
             string html = "";

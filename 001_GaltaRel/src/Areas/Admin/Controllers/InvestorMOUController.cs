@@ -50,6 +50,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [Authorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult InsertInvestorMOU(InvestorMOU objInvestorMOU, HttpPostedFileBase file, string Name = "")
         {
             try
@@ -92,6 +93,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
         [Authorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult InvestorWireInsert(InvestorMOU objInvestorMOU, HttpPostedFileBase file, string Name = "")
         {
             try
@@ -134,6 +136,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [Authorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult CustomerVerifySendMail(long InvestorId=0)
         {
             try
@@ -159,6 +162,10 @@ namespace GaltaRel.Areas.Admin.Controllers
                 .Replace("[ApplicationName]", "TellaTec");
 
                 string result = BLL.Common.SendMailBravo( _Investor.Email, obj.Subject, EmailBody.ToString());
+                if (result.StartsWith(BLL.Common.MailErrorPrefix))
+                {
+                    return Json(new { success = false, alertType = "error", message = result });
+                }
                 if (flag == 1)
                 {
                     return Json(new { success = true, alertType = "success", message = "Sent Mail successfully.", InvestorId = InvestorId });
@@ -176,6 +183,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [Authorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult EditInvestorMOU(long Id)
         {
             string html = "";
@@ -208,6 +216,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [Authorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult UpdateInvestorMOUStatus(long Id, string Status = "", long InvestorId = 0, string RejectionReason = "")
         {
 
@@ -244,7 +253,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 }
                 else
                 {
-                    return Json(new { success = true, alertType = "success", message = "Updated Status successfully  .", CurrentStatus = Status, InvestorId = InvestorId });
+                    return Json(new { success = false, alertType = "error", message = "Failed Status the Record" });
                 }
             }
             catch
@@ -255,6 +264,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [Authorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteInvestorMOU(long Id)
         {
             string html = "";
@@ -317,7 +327,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 var cookie = filterContext.HttpContext.Request.Cookies["UserCookie"];
                 if (cookie != null)
                 {
-                    var ticket = System.Web.Security.FormsAuthentication.Decrypt(cookie.Value);
+                    var ticket = Models.SessionClass.UserTicket(cookie);
                     if (ticket != null)
                     {
                         userrole = ticket.UserData; // UserData holds the user role
@@ -333,7 +343,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 {
                     
 
-                    if (!("SuperAdmin," ).Contains(userrole))
+                    if (!("SuperAdmin," ).Split(',').Contains(userrole))
                     {
                         UrlHelper urlHelper = new UrlHelper(filterContext.RequestContext);
                         filterContext.Result = new RedirectResult(urlHelper.Action("Unauthorized", "Account", new { area = "Admin" }));

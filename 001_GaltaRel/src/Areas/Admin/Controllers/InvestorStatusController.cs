@@ -13,7 +13,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
             public override void OnActionExecuting(ActionExecutingContext filterContext)
             {
-                if (filterContext.HttpContext.Request.Cookies["UserCookie"] == null)
+                if (string.IsNullOrEmpty(Models.SessionClass.UserTicket(filterContext.HttpContext.Request.Cookies["UserCookie"])?.UserData))
                 {
                     UrlHelper urlHelper = new UrlHelper(filterContext.RequestContext);
                     filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));
@@ -56,6 +56,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
 
         [AuthorizeAttribute, HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult InsertInvestorStatus(InvestorStatus objInvestorStatus)
         {
             try
@@ -89,6 +90,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
 
         [AuthorizeAttribute, HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult EditInvestorStatus(long Id)
         {
             string htmlControls = "";
@@ -103,7 +105,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                 htmlControls = "<div class=\"alert alert-danger alert-dismissible fade show\" role=\"alert\">Failed Transaction." +
                                 "<button type=\"button\" class=\"btn-close\" data-bs-dismiss=\"alert\" aria-label=\"Close\"></button>" +
-                                "</ div>";
+                                "</div>";
                 return Json(new { result = false, message = htmlControls });
             }
             catch (Exception ex)
@@ -111,12 +113,13 @@ namespace GaltaRel.Areas.Admin.Controllers
                 htmlControls = "<div class=\"alert alert-danger alert-dismissible fade show\" role=\"alert\">" +
                                 ex.Message +
                                 "<button type=\"button\" class=\"btn-close\" data-bs-dismiss=\"alert\" aria-label=\"Close\"></button>" +
-                                "</ div>";
+                                "</div>";
                 return Json(new { result = false, message = htmlControls });
             }
         }
 
         [AuthorizeAttribute, HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult InvestorStatusStatus(long Id)
         {
             try
@@ -135,6 +138,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
 
         [AuthorizeAttribute, HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult InvestorStatusUpdateOrderBy(long Id, long OrderNo)
         {
             try
@@ -153,6 +157,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
 
         [AuthorizeAttribute, HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteInvestorStatus(long Id)
         {
             string htmlControls = "";

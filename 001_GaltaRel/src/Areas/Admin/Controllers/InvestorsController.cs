@@ -64,6 +64,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult InsertInvestors(GaltaRel.Entities.Investors objInvestors, HttpPostedFileBase file)
         {
             try
@@ -152,6 +153,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult UpdateInvestorStatus(long InvestorId, string Status = "")
         {
             try
@@ -165,6 +167,10 @@ namespace GaltaRel.Areas.Admin.Controllers
                 int total = 0;
 
                 long Result = _Investors.UpdateInvestorStatus(InvestorId, Status, usersname);
+                if (Result != 1)
+                {
+                    return Json(new { success = false, messageType = "error", message = "Failed to update status." });
+                }
 
                 var objInvestors = new GaltaRel.Entities.Investors();
 
@@ -342,6 +348,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         #endregion
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult GetPassword(string Password = "")
         {
             string result = "";
@@ -360,6 +367,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteInvestors(long InvestorId)
         {
             string result = "";
@@ -416,6 +424,7 @@ namespace GaltaRel.Areas.Admin.Controllers
             catch (Exception ex)
             {
                 TempData["message"] = "<div class=\"alert alert-danger alert-dismissible fade show\" role=\"alert\">" + ex.Message + "<button type=\"button\" class=\"btn-close\" data-bs-dismiss=\"alert\" aria-label=\"Close\"></button></ div>";
+                Response.Redirect(Url.Action("Index", "Investors"), false);
             }
         }
 
@@ -428,7 +437,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 var cookie = filterContext.HttpContext.Request.Cookies["UserCookie"];
                 if (cookie != null)
                 {
-                    var ticket = System.Web.Security.FormsAuthentication.Decrypt(cookie.Value);
+                    var ticket = Models.SessionClass.UserTicket(cookie);
                     if (ticket != null)
                     {
                         userrole = ticket.UserData;

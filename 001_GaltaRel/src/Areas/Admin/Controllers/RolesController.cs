@@ -16,7 +16,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         {
             public override void OnActionExecuting(ActionExecutingContext filterContext)
             {
-                if (filterContext.HttpContext.Request.Cookies["UserCookie"] == null)
+                if (string.IsNullOrEmpty(Models.SessionClass.UserTicket(filterContext.HttpContext.Request.Cookies["UserCookie"])?.UserData))
                 {
                     UrlHelper urlHelper = new UrlHelper(filterContext.RequestContext);
                     filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));
@@ -61,6 +61,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
 
         [AuthorizeAttribute][HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult InsertRoles(Roles objRoles)
         {
             try
@@ -96,6 +97,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
 
         [AuthorizeAttribute][HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult EditRoles(long RoleId)
         {
             string m = "";
@@ -121,6 +123,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
 
         [AuthorizeAttribute][HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult RolesStatus(long RoleId)
         {
             try
@@ -143,6 +146,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
 
         [AuthorizeAttribute][HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteRoles(long RoleId)
         {
             try
@@ -164,6 +168,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
 
         [AuthorizeAttribute][HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult UpdateOrderNo(long RoleId, int OrderNo)
         {
             string m = "";
@@ -178,7 +183,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 else
                 {
                     m = "<div class=\"alert alert-danger alert-dismissible fade show\" role=\"alert\">Failed to OrderNo Record.<button type=\"button\" class=\"btn-close\" data-bs-dismiss=\"alert\" aria-label=\"Close\"></button></ div>";
-                    return Json(new { result = true, message = m });
+                    return Json(new { result = false, message = m });
                 }
             }
             catch (Exception ex)
@@ -189,6 +194,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
 
         [AuthorizeAttribute][HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult CheckRolesByAvailability(string RoleName)
         {
             int total = 0;

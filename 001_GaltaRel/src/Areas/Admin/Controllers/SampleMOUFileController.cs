@@ -27,8 +27,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                 HttpCookie cookie = filterContext.HttpContext.Request.Cookies["UserCookie"];
                 if (cookie != null)
                 {
-                    // Decrypt the authentication ticket
-                    FormsAuthenticationTicket ticket = FormsAuthentication.Decrypt(cookie.Value);
+                    // Decrypt the authentication ticket; null when unreadable or expired
+                    FormsAuthenticationTicket ticket = Models.SessionClass.UserTicket(cookie);
                     if (ticket != null)
                     {
                         // Access the user data
@@ -36,7 +36,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                     }
                 }
 
-                // A missing cookie, a ticket that does not decrypt, or empty user data all count
+                // A missing cookie, a ticket that does not decrypt or has expired, or empty user data all count
                 // as not signed in and go to Login.
                 if (string.IsNullOrEmpty(UserType))
                 {
@@ -115,6 +115,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         }
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
 
         public ActionResult InsertSampleMOUFile(Entities.SampleMOUFile objSampleMOUFile,  HttpPostedFileBase file)
         {
@@ -164,6 +165,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult UpdateSampleMOUFileStatus(long Id)
         {
             try
@@ -188,6 +190,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult EditSampleMOUFile(long Id)
         {
             string strMessage = "";
@@ -216,6 +219,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
         [AuthorizeAttribute]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteSampleMOUFile(long Id)
         {
             string strMessage = "";

@@ -67,6 +67,7 @@ namespace GaltaRel.Areas.User.Controllers
 
         // Contact Us Page
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public JsonResult insertContactusjson(GaltaRel.Entities.Enquiries objEnquiry)
         {
             long enquiryId = 0;
@@ -145,25 +146,6 @@ namespace GaltaRel.Areas.User.Controllers
 
             try
             {
-                if (objEnquiry.Name != "")
-                {
-                    long EnquiryID = 0;
-                    long status = _Enquiries.InsertEnquiries(objEnquiry, ref EnquiryID);
-                    if (status == 1)
-                    {
-                        int InsertEnquiriesEmail = 0;
-                        TempData["message"] = "<div class=\"success closable\">Sent your enquiry successfully</div>";
-                        return RedirectToAction("Thankyou", "Home");
-                    }
-                    else if (status == 2)
-                    {
-                        TempData["message"] = "<div class=\"success closable\">Updated Enquiry Details Successfully</div>";
-                        return RedirectToAction("Thankyou", "Home");
-                    }
-                    return RedirectToAction("Thankyou", "Home");
-
-                }
-
                 if (!string.IsNullOrWhiteSpace(Honeypot))
                 {
                     objLog.LogTitle = "ContactUs";
@@ -183,10 +165,10 @@ namespace GaltaRel.Areas.User.Controllers
                     return RedirectToAction("ContactUsNew", "Home");
                 }
 
-                // Detect client-side validation overrides
-                if (Request.Form["ClientValidationStatus"] == "true")
+                // Detect client-side validation overrides: a client that says it passed keeps the server's errors
+                if (Request.Form["ClientValidationStatus"] == "true" && !ModelState.IsValid)
                 {
-                    ModelState.Clear(); // Reset ModelState
+                    ModelState.AddModelError("", "Client-side validation override detected.");
                 }
 
                 if (!ModelState.IsValid)
@@ -222,21 +204,41 @@ namespace GaltaRel.Areas.User.Controllers
 
                 if (!isValidCaptcha)
                 {
-                    ModelState.AddModelError(string.Empty, "reCAPTCHA validation failed. Please try again.");
+                    TempData["message"] = "<div class=\"error closable\">reCAPTCHA validation failed. Please try again.</div>";
                     return RedirectToAction("ContactUsNew", "Home");
                 }
 
                 var cookie = Request.Cookies["FormValidationCode"];
                 if (cookie == null || string.IsNullOrEmpty(cookie.Value))
                 {
-                    ModelState.AddModelError("", "Security validation failed.");
+                    TempData["message"] = "<div class=\"error closable\">Security validation failed.</div>";
                      return RedirectToAction("ContactUsNew", "Home");
                 }
 
                 if (cookie.Value != ValidationCode)
                 {
-                    ModelState.AddModelError("", "Security validation failed.");
+                    TempData["message"] = "<div class=\"error closable\">Security validation failed.</div>";
                       return RedirectToAction("ContactUsNew", "Home");
+                }
+
+                if (objEnquiry.Name != "")
+                {
+                    long EnquiryID = 0;
+                    long status = _Enquiries.InsertEnquiries(objEnquiry, ref EnquiryID);
+                    if (status == 1)
+                    {
+                        int InsertEnquiriesEmail = 0;
+                        TempData["message"] = "<div class=\"success closable\">Sent your enquiry successfully</div>";
+                        return RedirectToAction("Thankyou", "Home");
+                    }
+                    else if (status == 2)
+                    {
+                        TempData["message"] = "<div class=\"success closable\">Updated Enquiry Details Successfully</div>";
+                        return RedirectToAction("Thankyou", "Home");
+                    }
+                    TempData["message"] = "<div class=\"error closable\">Failed uploading Enquiry Details.</div>";
+                    return RedirectToAction("ContactUsNew", "Home");
+
                 }
 
                 if (ModelState.IsValid)
@@ -254,7 +256,6 @@ namespace GaltaRel.Areas.User.Controllers
                         TempData["message"] = "<div class=\"success closable\">Updated Enquiry Details Successfully</div>";
                         return RedirectToAction("Thankyou", "Home");
                     }
-                    return RedirectToAction("Thankyou", "Home");
                 }
                 TempData["message"] = "<div class=\"error closable\">Failed uploading Enquiry Details.</div>";
                 return RedirectToAction("ContactUsNew", "Home");

@@ -21,6 +21,12 @@ namespace GaltaRel.Areas.User.Controllers
         private BLL.Investors _Investors = new BLL.Investors();
         private BLL.InvestorDocuments _InvestorDocuments = new BLL.InvestorDocuments();
 
+        /// <summary>True when the investor logged in on this session (LogOn) has that e-mail.</summary>
+        private bool IsLoggedIn(string email)
+        {
+            return Session["email"] != null && string.Equals(Session["email"].ToString(), email, StringComparison.OrdinalIgnoreCase);
+        }
+
         // GET: User/Investors
         public ActionResult Index()
         {
@@ -35,26 +41,6 @@ namespace GaltaRel.Areas.User.Controllers
         {
             try
             {
-                if (objCustomers.Name != "")
-                {
-                    objCustomers.Password = BLL.Password.EncryptPassword("DEFAULT_PASSWORD_PLACEHOLDER");
-                    string Message = "";
-                    long Status = _Customers.InsertCustomers(objCustomers, ref Message);
-                    if (Status == 1)
-                    {
-                        TempData["messageType"] = "success";
-                        TempData["message"] = "Successfully Added Record.";
-                        return RedirectToAction("Thankyou", "Investors");
-                    }
-                    if (Status == 2)
-                    {
-                        TempData["messageType"] = "success";
-                        TempData["message"] = "Successfully Updated Record.";
-
-                        return RedirectToAction("EditCustomerProfile", "Investors", new { SSNNo = objCustomers.SSNNo });
-                    }
-                }
-
                 var response = Request["g-recaptcha-response"];
                 string secreKey = ConfigurationManager.AppSettings["ReCaptcha.SecretKey"].ToString();
                 var client = new WebClient();
@@ -77,6 +63,26 @@ namespace GaltaRel.Areas.User.Controllers
                     TempData["message"] = "Google reCaptcha validation failed!";
                     return RedirectToAction("Thankyou", "Investors");
                 }
+                if (objCustomers.Name != "")
+                {
+                    objCustomers.Password = objCustomers.CustomerId == 0 ? BLL.Password.EncryptPassword(BLL.Password.GetUniqueKey(8)) : null;
+                    string Message = "";
+                    long Status = _Customers.InsertCustomers(objCustomers, ref Message);
+                    if (Status == 1)
+                    {
+                        TempData["messageType"] = "success";
+                        TempData["message"] = "Successfully Added Record.";
+                        return RedirectToAction("Thankyou", "Investors");
+                    }
+                    if (Status == 2)
+                    {
+                        TempData["messageType"] = "success";
+                        TempData["message"] = "Successfully Updated Record.";
+
+                        return RedirectToAction("EditCustomerProfile", "Investors", new { SSNNo = objCustomers.SSNNo });
+                    }
+                }
+
                 objCustomers.InsertedBy = objCustomers.Name;
                 objCustomers.InsertedDate = DateTime.UtcNow;
                 objCustomers.UpdatedBy = objCustomers.Name;
@@ -176,6 +182,10 @@ namespace GaltaRel.Areas.User.Controllers
         {
 
             string emailid = BLL.Common.UnEncryptString(eid);
+            if (!IsLoggedIn(emailid))
+            {
+                return RedirectToAction("Login", "Investors");
+            }
             int Status = 0;
             Entities.Investors objInvestors = _Investors.FEGetInvestorsByEmail(emailid, ref Status);
             ViewBag.objInvestors = objInvestors;
@@ -334,6 +344,12 @@ namespace GaltaRel.Areas.User.Controllers
             string Message = "";
             try
             {
+                int Found = 0;
+                Entities.InvestorDocuments document = _InvestorDocuments.GetInvestorDocumentsListById(DocumentId, ref Found);
+                if (document == null || Session["InvestorId"] == null || document.InvestorId != Convert.ToInt64(Session["InvestorId"]))
+                {
+                    return Json(new { success = false, messageType = "error", message = "Access denied - This document does not belong to you." });
+                }
                 long Status = _InvestorDocuments.DeleteInvestorDocuments(DocumentId);
 
                 if (Status == 1)
@@ -576,7 +592,7 @@ namespace GaltaRel.Areas.User.Controllers
                         var MailSubject = objMailTemplate.Subject;
                         MailSubject = MailSubject + " |  " + objAppInfoEntitie.SiteName;
                         MailText.Replace("[SiteName]", objAppInfoEntitie.SiteName);
-                        string MessageSend = BLL.Common.SendMailBravo(Email, objMailTemplate.Subject, MailText.ToString());                     
+                        string MessageSend = BLL.Common.SendMailBravo(Email, MailSubject, MailText.ToString());                     
                     }
                     return Json(new { success = true, Message = "Success" });
                 }
@@ -607,7 +623,7 @@ namespace GaltaRel.Areas.User.Controllers
                     Session.Remove("OTPPValExpires");
                     Response.Cookies["OTPVerified"].Value = "true";
                     Response.Cookies["OTPVerified"].Expires = System.DateTime.Now.AddHours(1);
-                    Response.Cookies["emailVerified"].HttpOnly = false;
+                    Response.Cookies["OTPVerified"].HttpOnly = false;
                     return Json(new { success = true, message = "Success" });
                 }
                 else
@@ -623,6 +639,10 @@ namespace GaltaRel.Areas.User.Controllers
         [HttpPost]
         public ActionResult UpdateInvestmentAmount(Investors objInvestor)
         {
+            if (!IsLoggedIn(objInvestor.Email))
+            {
+                return Json(new { success = false, message = "Please log in again." });
+            }
 
             objInvestor.UpdatedBy = objInvestor.Email;
             try
@@ -651,6 +671,10 @@ namespace GaltaRel.Areas.User.Controllers
         [HttpPost]
         public ActionResult UpdateInvestorsMySelf(Investors objInvestor)
         {
+            if (!IsLoggedIn(objInvestor.Email))
+            {
+                return Json(new { success = false, message = "Please log in again." });
+            }
 
             objInvestor.UpdatedBy = objInvestor.Email;
             try
@@ -699,6 +723,10 @@ namespace GaltaRel.Areas.User.Controllers
         [HttpPost]
         public ActionResult SubmitLaywerDocuments(Investors objInvestor)
         {
+            if (!IsLoggedIn(objInvestor.Email))
+            {
+                return Json(new { success = false, message = "Please log in again." });
+            }
             try
             {
               
@@ -727,6 +755,10 @@ namespace GaltaRel.Areas.User.Controllers
         [HttpPost]
         public ActionResult ProcessPayment(Investors objInvestor)
         {
+            if (!IsLoggedIn(objInvestor.Email))
+            {
+                return Json(new { success = false, message = "Please log in again." });
+            }
             try
             {
               
@@ -739,9 +771,9 @@ namespace GaltaRel.Areas.User.Controllers
                 long status = _Investors.FEInvestorsUpdatePaymentConformation(objInvestor);
 
                 if (status == 1
-                    || objInvestor.PaymentType?.ToLower() == "bank-to-bank transfer"
+                    && (objInvestor.PaymentType?.ToLower() == "bank-to-bank transfer"
                     || objInvestor.PaymentType?.ToLower() == "card payment"
-                    || objInvestor.PaymentType?.ToLower() == "wire transfer")
+                    || objInvestor.PaymentType?.ToLower() == "wire transfer"))
                 {
                     responseMessage = "Payment processed successfully.";
                     success = true;
@@ -794,6 +826,10 @@ namespace GaltaRel.Areas.User.Controllers
         [HttpPost]
         public ActionResult UpdateInvestorsNewProfile(Investors objInvestor)
         {
+            if (!IsLoggedIn(objInvestor.Email))
+            {
+                return Json(new { success = false, message = "Please log in again." });
+            }
             objInvestor.UpdatedBy = objInvestor.Email;
             try
             {
@@ -822,6 +858,10 @@ namespace GaltaRel.Areas.User.Controllers
         [HttpPost]
         public ActionResult UpdateInvestorsJoint(Investors objInvestor)
         {
+            if (!IsLoggedIn(objInvestor.Email))
+            {
+                return Json(new { success = false, message = "Please log in again." });
+            }
 
             objInvestor.UpdatedBy = objInvestor.Email;
             try
@@ -851,6 +891,10 @@ namespace GaltaRel.Areas.User.Controllers
         [HttpPost]
         public ActionResult UpdateInvestorsCorporation(Investors objInvestor)
         {
+            if (!IsLoggedIn(objInvestor.Email))
+            {
+                return Json(new { success = false, message = "Please log in again." });
+            }
             objInvestor.UpdatedBy = objInvestor.Email;
             try
             {
@@ -879,6 +923,10 @@ namespace GaltaRel.Areas.User.Controllers
         [HttpPost]
         public ActionResult UpdateInvestorsIRA(Investors objInvestor)
         {
+            if (!IsLoggedIn(objInvestor.Email))
+            {
+                return Json(new { success = false, message = "Please log in again." });
+            }
             objInvestor.UpdatedBy = objInvestor.Email;
             try
             {
@@ -912,6 +960,10 @@ namespace GaltaRel.Areas.User.Controllers
         [HttpPost]
         public ActionResult UpdateInvestorsTrust(Investors objInvestor)
         {
+            if (!IsLoggedIn(objInvestor.Email))
+            {
+                return Json(new { success = false, message = "Please log in again." });
+            }
             objInvestor.UpdatedBy = objInvestor.Email;
             try
             {
@@ -941,6 +993,10 @@ namespace GaltaRel.Areas.User.Controllers
         [HttpPost]
         public ActionResult UpdateInvestorConfirmation(Investors objInvestor)
         {
+            if (!IsLoggedIn(objInvestor.Email))
+            {
+                return Json(new { success = false, message = "Please log in again." });
+            }
             objInvestor.UpdatedBy = objInvestor.Email;
             try
             {
@@ -977,7 +1033,7 @@ namespace GaltaRel.Areas.User.Controllers
                 string email = BLL.Common.UnEncryptString(eid);
                 int Status = 0;
                 Entities.Investors objInvestor = _Investors.GetInvestorsByEmail(email, ref Status);
-                if (objInvestor == null || objInvestor.InvestorId <= 0)
+                if (objInvestor == null || objInvestor.InvestorId <= 0 || !IsLoggedIn(email))
                 {
                     return Json(new { success = false, message = "Invalid investor information. Please log in again." });
                 }
@@ -1043,6 +1099,10 @@ namespace GaltaRel.Areas.User.Controllers
         {
             try
             {
+                if (Session["InvestorId"] == null || Convert.ToInt64(Session["InvestorId"]) != InvestorId)
+                {
+                    return Json(new { success = false, message = "Invalid investor information. Please log in again." }, JsonRequestBehavior.AllowGet);
+                }
                 int Status = 0;
                 List<Entities.InvestorDocuments> lstInvestorDocumentsList = _InvestorDocuments.GetInvestorDocumentsListByVariable(InvestorId, "", "UpdatedDate DESC", 1, 100, ref Status);
                 
@@ -1073,6 +1133,10 @@ namespace GaltaRel.Areas.User.Controllers
         {
 
             string emailid = BLL.Common.UnEncryptString(eid);
+            if (!IsLoggedIn(emailid))
+            {
+                return RedirectToAction("Login", "Investors");
+            }
             int Status = 0;
             Entities.Investors objInvestors = _Investors.FEGetInvestorsByEmail(emailid, ref Status);
             ViewBag.objInvestors = objInvestors;
@@ -1082,6 +1146,10 @@ namespace GaltaRel.Areas.User.Controllers
         {
 
             string emailid = BLL.Common.UnEncryptString(eid);
+            if (!IsLoggedIn(emailid))
+            {
+                return RedirectToAction("Login", "Investors");
+            }
             int Status = 0;
             Entities.Investors objInvestors = _Investors.FEGetInvestorsByEmail(emailid, ref Status);
             ViewBag.objInvestors = objInvestors;
