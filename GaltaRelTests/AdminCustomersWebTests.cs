@@ -409,6 +409,8 @@ namespace GaltaRel.Tests
 
                 Assert.Equal("Sent Mail successfully.", (string)Json(site.Post(M + "CustomerVerifySendMail", "CustomerId", customer.ToString()))["message"]);
                 Assert.NotNull(Mail(email, "Your signed MOU is verified"));
+                // A mail that could not be sent (no such customer, no address) is not reported as sent.
+                Assert.False((bool)Json(site.Post(M + "CustomerVerifySendMail", "CustomerId", "0"))["success"]);
 
                 Assert.True((bool)Json(site.Post(M + "DeleteCustomerMOU", "Id", id))["success"]);
                 Assert.Contains("0 record(s)", Site.Text(site.Get(list)));

@@ -89,6 +89,9 @@ namespace GaltaRel.Tests
                 string accepted = Site.Text(site.Get(index));
                 Assert.Contains("<td>Verified</td>", accepted);
                 Assert.DoesNotContain("unsigned " + tag, accepted);
+                // A status that is not stored (no such MOU, no such investor) is not reported as done.
+                Assert.False((bool)AdminInv.Json(site.Post(review, "Id", "0", "Status", "Verified", "InvestorId", investor.ToString()))["success"]);
+                Assert.Equal("Failed to update status.", AdminInv.Status(site, 0, "MOU Verified"));
 
                 Assert.Equal("Sent Mail successfully.", (string)AdminInv.Json(site.Post("Admin/InvestorMOU/CustomerVerifySendMail", "InvestorId", investor.ToString()))["message"]);
                 Assert.Equal("Your signed MOU is verified", (string)Site.MailsTo(tag + "@inv.test").First["subject"]);
