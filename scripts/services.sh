@@ -9,7 +9,7 @@ STUB_PORT=${STUB_PORT:-5917}
 FCGI_PORT=${FCGI_PORT:-9017}
 WEB_PORT=${WEB_PORT:-8017}
 RECAPTCHA_SECRET=${RECAPTCHA_SECRET:-local-recaptcha-secret}
-SITE=$ROOT/001_GaltaRel/src
+SITE=$ROOT/GaltaRel
 export MONO_IOMAP=all
 PIDS=()
 
@@ -22,7 +22,7 @@ start_db() {
   for i in $(seq 1 60); do mariadb --no-defaults -uroot --socket="$WORK/db/sock" -e 'select 1' >/dev/null 2>&1 && break; sleep 1; done
   mariadb --no-defaults -uroot --socket="$WORK/db/sock" -e "CREATE DATABASE galtarel CHARACTER SET utf8mb4;
     CREATE USER 'galtarel'@'127.0.0.1' IDENTIFIED BY 'galtarel'; GRANT ALL ON galtarel.* TO 'galtarel'@'127.0.0.1';" &&
-  mariadb --no-defaults -uroot --socket="$WORK/db/sock" galtarel < "$ROOT/003_GaltaRelDAL/src/GaltaRel.sql"
+  mariadb --no-defaults -uroot --socket="$WORK/db/sock" galtarel < "$ROOT/GaltaRel.DAL/GaltaRel.sql"
 }
 
 start_stubs() {

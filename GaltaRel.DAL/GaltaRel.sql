@@ -3299,7 +3299,7 @@ VALUES (1, 1, NULL, 1, 1, 1, 1, 1);
 -- =====================================================================================
 -- 40_appinfo.sql : site settings (AppInfo), content pages and landing-page sections
 -- (PageDetails), menus (MenuItems) and contact-form enquiries (Enquiries).
--- Callers: GaltaRel.DAL.AppInfo, GaltaRel.DAL.Enquiries (003_GaltaRelDAL/src).
+-- Callers: GaltaRel.DAL.AppInfo, GaltaRel.DAL.Enquiries.
 -- =====================================================================================
 
 -- -------------------------------------------------------------------------------------
