@@ -29,11 +29,6 @@ namespace GaltaRel.Areas.Admin.Controllers
         public ActionResult LogOn(string str = "",string t="")
         {
 
-            if (User.Identity.IsAuthenticated && User.Identity.Name != null && Session["userrole"] !=null)
-            {
-                string srole = Session["userrole"].ToString();                
-            }
-
             if (str == "session")
             {
                 ViewBag.Message = "<div class=\"alert alert-danger alert-dismissable\">Session Expired.</div>";
@@ -79,7 +74,6 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                                     Session["empid"] = 0;
                                     Session["vendorid"] = 0;
-                                    string role = objusers.RoleName;
                                     FormsAuthenticationTicket authticket = new FormsAuthenticationTicket(1, objusers.Email,
                                     DateTime.UtcNow, DateTime.UtcNow.AddDays(2), model.RememberMe, objusers.RoleName);
                                     string encticket = FormsAuthentication.Encrypt(authticket);
@@ -309,7 +303,6 @@ namespace GaltaRel.Areas.Admin.Controllers
                     }
 
                     string newPasswordgen = Common.GetRandomString(8);
-                    string description = newPasswordgen.ToString();
                     string encryptPassword = Password.EncryptPassword(newPasswordgen);
 
                     long uspwd = _user.ChangePassword(objUser.UserId, encryptPassword);
@@ -325,7 +318,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                             bodytext.Replace("[TEmail]", System.Configuration.ConfigurationManager.AppSettings["adminemailid"].ToString());
                             bodytext.Replace("[NewUserEmail]", objUser.Email);
                             bodytext.Replace("[UserName]", objUser.FirstName + " " + objUser.LastName);
-                            bodytext.Replace("[Password]", description);
+                            bodytext.Replace("[Password]", newPasswordgen);
                             Common.SendMailBravo(objUser.Email, temptemplate.Subject, bodytext.ToString());
                         }
 
@@ -394,8 +387,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                                 if (obuser.RegistrationGUID.ToString() == id)
                                 {
                                     //time to active and send default password //
-                                    string rp = Password.GetUniqueKey(8);
-                                    string password = Password.EncryptPassword(rp);
+                                    string newPassword = Password.GetUniqueKey(8);
+                                    string password = Password.EncryptPassword(newPassword);
 
                                     long isvalue = _user.ChangePassword(obuser.UserId, password);
                                     if (isvalue != -1)
@@ -408,7 +401,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                                         // message to user
                                         bodyText.Append("<p>Dear " + obuser.FirstName + ", <br /><br />" +
                                            "Your account is activated and password is reset, please find the details below. <br />");
-                                        bodyText.Append("<br />Email: " + obuser.Email + "<br />Password: " + rp +
+                                        bodyText.Append("<br />Email: " + obuser.Email + "<br />Password: " + newPassword +
                                             " <br /><br /><a href=\"" + ConfigurationManager.AppSettings["baseurl"] + "Admin/Account/LogOn\">Click here to Login.</a><br /><br />");
                                         bodyText.Append("Thank You,<br />Professional  Team</p>");
                                         Common.SendMail(obuser.Email, "Activation Details From Professional  Team", bodyText.ToString());
@@ -461,7 +454,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 int temp = 0;
                 Entities.Users objuser = _user.GetUserByEmail(Email, ref temp);
 
-                bool response = objuser.UserId != UserId && objuser.UserId != 0 ? false : true;
+                bool response = objuser.UserId == UserId || objuser.UserId == 0;
 
                 return Json(new { success = true, available = response, message = "" });
             }
@@ -500,9 +493,9 @@ namespace GaltaRel.Areas.Admin.Controllers
         {
             try
             {
-              string cptch = BLL.Password.UnEncryptPassword(Password);
+              string plainPassword = BLL.Password.UnEncryptPassword(Password);
 
-                return Json(new { success = true, stat = cptch, message = "" });
+                return Json(new { success = true, stat = plainPassword, message = "" });
             }
             catch (System.Exception ex)
             {

@@ -23,7 +23,7 @@ namespace GaltaRel.Areas.Admin.Controllers
         {
             public override void OnActionExecuting(ActionExecutingContext filterContext)
             {
-                string usercookie = null;
+                string userRole = null;
 
                 HttpCookie authCookie = filterContext.HttpContext.Request.Cookies["UserCookie"];
 
@@ -32,11 +32,11 @@ namespace GaltaRel.Areas.Admin.Controllers
                     FormsAuthenticationTicket ticket = Models.SessionClass.UserTicket(authCookie);
                     if (ticket != null)
                     {
-                        usercookie = ticket.UserData;
+                        userRole = ticket.UserData;
                     }
                 }
 
-                if (String.IsNullOrEmpty(usercookie))
+                if (String.IsNullOrEmpty(userRole))
                 {
                     var urlHelper = new UrlHelper(filterContext.RequestContext);
                     filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));
@@ -44,7 +44,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 else
                 {
                     string roles = "SuperAdmin,";
-                    if (roles.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Contains(usercookie) == false)
+                    if (roles.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Contains(userRole) == false)
                     {
                         var urlHelper = new UrlHelper(filterContext.RequestContext);
                         filterContext.Result = new RedirectResult(urlHelper.Action("Unauthorized", "Account", new { area = "Admin" }));
@@ -113,7 +113,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
 
                 string Document = file == null ? "NA" : Path.GetExtension(file.FileName);
-                long Id = _CustomerDocuments.InsertCustomerDocuments(objCustomerDocuments, ref Document);
+                long result = _CustomerDocuments.InsertCustomerDocuments(objCustomerDocuments, ref Document);
 
                 if (Document != "" && Document != "NA")
                 {
@@ -122,12 +122,12 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                 }
 
-                if (Id == 1)
+                if (result == 1)
                 {
                     TempData["messageType"] = "success";
                     TempData["message"] = "Successfully Created Record.";
                 }
-                else if (Id == 2)
+                else if (result == 2)
                 {
                     TempData["messageType"] = "success";
                     TempData["message"] = "Successfully Updated Record.";
@@ -184,12 +184,12 @@ namespace GaltaRel.Areas.Admin.Controllers
             {
                 var totalRecords = 0;
 
-                // Step 1: Get customer details
+                // Get customer details
                 var customer = new Entities.Customers();
-                var objUserMaster = new BLL.Customers();
-                customer = objUserMaster.GetCustomerById(CustomerId, ref totalRecords);
+                var objCustomers = new BLL.Customers();
+                customer = objCustomers.GetCustomerById(CustomerId, ref totalRecords);
 
-                // Step 2: Fetch the mail template
+                // Fetch the mail template
                 var mt = new BLL.MailTemplates();
                 int total = 0;
                 var msg = mt.GetMailTemplateById("Document Verify", 8, ref total);
@@ -201,13 +201,13 @@ namespace GaltaRel.Areas.Admin.Controllers
                 var desc = new StringBuilder(msg.Description ?? "");
 
                 // Replace placeholders in the mail body
-                desc.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                    .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                desc.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"])
+                    .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"])
                     .Replace("[CustomerName]", Common.UppercaseFirst(customer.Name))
                     .Replace("[Email]", customer.Email)
                     .Replace("[ApplicationName]", "TellaTec");
 
-                // Step 3: Fetch sample MOU file
+                // Fetch sample MOU file
                 var mouFile = new BLL.SampleMOUFile();
                 List<Entities.SampleMOUFile> lstSampleMOUFile = new List<Entities.SampleMOUFile>();
                 int sampleTotal = 0;
@@ -224,7 +224,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                     return Json(new { success = false, message = "No active sample MOU file found." });
                 }
 
-                // Step 4: Read the file
+                // Read the file
                 string filePath = Server.MapPath("~/Content/SampleMOUFile/" + activeFile.Documenturl);
                 if (!System.IO.File.Exists(filePath))
                 {
@@ -234,7 +234,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 byte[] attachmentBytes = System.IO.File.ReadAllBytes(filePath);
                 string attachmentName = "TellaTec-MOU.pdf";
 
-                // Step 5: Send email with the attachment
+                // Send email with the attachment
                 string mailResponse = Common.SendMailBravoWithAttachment(
                     customer.Email,
                     msg.Subject,
@@ -247,7 +247,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                     return Json(new { success = false, status = "error", message = mailResponse });
                 }
 
-                // Step 6: Return success response
+                // Return success response
                 if (totalRecords == 1)
                 {
                     return Json(new { success = true, status = "success", message = "Sent Mail successfully.", CustomerId });
@@ -274,7 +274,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 int recordCount = 0;
                 string SessionUserName = Session["UserName"] != null ? Session["UserName"].ToString() : "";
 
-                long Id = _CustomerDocuments.UpdateCustomerDocumentsStatus(DocumentId, Status, SessionUserName, RejectionReason);
+                long result = _CustomerDocuments.UpdateCustomerDocumentsStatus(DocumentId, Status, SessionUserName, RejectionReason);
 
                 Entities.CustomerDocuments objCustomerDocuments = _CustomerDocuments.GetCustomerDocumentsListById(DocumentId, ref recordCount);
 
@@ -290,8 +290,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                     }
 
                     var desc = new StringBuilder(msg.Description ?? "");
-                    desc.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                        .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                    desc.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"])
+                        .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"])
                         .Replace("[CustomerName]", Common.UppercaseFirst(objCustomerDocuments.Name))
                         .Replace("[RejectReason]", Common.UppercaseFirst(objCustomerDocuments.RejectionReason))
                         .Replace("[Email]", objCustomerDocuments.Email)
@@ -300,7 +300,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                     string mailResponse = Common.SendMailBravo(objCustomerDocuments.Email, msg.Subject, desc.ToString());
                 }
 
-                if (Id == 1)
+                if (result == 1)
                 {
                     return Json(new { success = true, status = "success", message = "Updated Status successfully.", Status, CustomerId });
                 }
@@ -320,14 +320,13 @@ namespace GaltaRel.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteCustomerDocuments(long DocumentId)
         {
-            string html = "";
             try
             {
 
 
-                long Id = _CustomerDocuments.DeleteCustomerDocuments(DocumentId);
+                long result = _CustomerDocuments.DeleteCustomerDocuments(DocumentId);
 
-                if (Id == 1)
+                if (result == 1)
                 {
                     return Json(new { success = true, status = "success", message = "Record Deleted successfully" });
                 }

@@ -122,31 +122,31 @@ namespace GaltaRel.Areas.Admin.Controllers
 			try
 			{
 				int resultCount = 0;
-				Entities.Customers _lst = new Entities.Customers();
-				BLL.Customers _c = new BLL.Customers();
-				_lst = _c.GetCustomerById(CustomerId, ref resultCount);
+				Entities.Customers objCustomer = new Entities.Customers();
+				BLL.Customers objCustomers = new BLL.Customers();
+				objCustomer = objCustomers.GetCustomerById(CustomerId, ref resultCount);
 
 
 				BLL.MailTemplates _mail = new BLL.MailTemplates();
 				int total = 0;
-				Entities.MailTemplates _temp = _mail.GetMailTemplateById("MOU Verify", 9, ref total);
-				if (_temp == null)
+				Entities.MailTemplates objMailTemplate = _mail.GetMailTemplateById("MOU Verify", 9, ref total);
+				if (objMailTemplate == null)
 				{
 					return Json(new { success = false, Errormessage = "Mail template not found." });
 				}
 
-				StringBuilder mailBody = new StringBuilder(_temp.Description ?? "");
-				mailBody.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-					.Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-					.Replace("[CustomerName]", Common.UppercaseFirst(_lst.Name))
-					.Replace("[Email]", _lst.Email)
+				StringBuilder mailBody = new StringBuilder(objMailTemplate.Description ?? "");
+				mailBody.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"])
+					.Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"])
+					.Replace("[CustomerName]", Common.UppercaseFirst(objCustomer.Name))
+					.Replace("[Email]", objCustomer.Email)
 					.Replace("[ApplicationName]", "Taltalix Robotics");
 
 				
-				string errormessage = Common.SendMailBravo(_lst.Email, _temp.Subject, mailBody.ToString());
-				if (errormessage.StartsWith(Common.MailErrorPrefix))
+				string mailResult = Common.SendMailBravo(objCustomer.Email, objMailTemplate.Subject, mailBody.ToString());
+				if (mailResult.StartsWith(Common.MailErrorPrefix))
 				{
-					return Json(new { success = false, messageType = "error", message = errormessage });
+					return Json(new { success = false, messageType = "error", message = mailResult });
 				}
 
 				if (resultCount == 1)
@@ -170,30 +170,30 @@ namespace GaltaRel.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult EditCustomerMOU(long Id)
         {
-            string liststr = "";
+            string html = "";
             try
             {
                 int resultCount = 0;
 
-                Entities.CustomerMOU _lst = _CustomerMOU.GetCustomerMOUListById(Id, ref resultCount);
+                Entities.CustomerMOU objCustomerMOU = _CustomerMOU.GetCustomerMOUListById(Id, ref resultCount);
                 if (resultCount == 1)
                 {
-                    return Json(new { success = true, Details = _lst });
+                    return Json(new { success = true, Details = objCustomerMOU });
                 }
                 else
                 {
-                    liststr = "<div class=\"alert alert-danger alert-dismissible fade show\" role=\"alert\">" + "Failed Transaction.";
-                    liststr += "<button type=\"button\" class=\"btn-close\" data-bs-dismiss=\"alert\" aria-label=\"Close\"></button></ div>";
+                    html = "<div class=\"alert alert-danger alert-dismissible fade show\" role=\"alert\">" + "Failed Transaction.";
+                    html += "<button type=\"button\" class=\"btn-close\" data-bs-dismiss=\"alert\" aria-label=\"Close\"></button></ div>";
 
-                    return Json(new { success = false, Errormessage = liststr });
+                    return Json(new { success = false, Errormessage = html });
                 }
             }
             catch (Exception ex)
             {
-                liststr = "<div class=\"alert alert-danger alert-dismissible fade show\" role=\"alert\">" + ex.Message;
-                liststr += "<button type=\"button\" class=\"btn-close\" data-bs-dismiss=\"alert\" aria-label=\"Close\"></button></ div>";
+                html = "<div class=\"alert alert-danger alert-dismissible fade show\" role=\"alert\">" + ex.Message;
+                html += "<button type=\"button\" class=\"btn-close\" data-bs-dismiss=\"alert\" aria-label=\"Close\"></button></ div>";
 
-                return Json(new { success = false, Errormessage = liststr });
+                return Json(new { success = false, Errormessage = html });
             }
         }
 
@@ -208,30 +208,30 @@ namespace GaltaRel.Areas.Admin.Controllers
 
 				int resultCount = 0;
 				long result = _CustomerMOU.UpdateCustomerMOUStatus(Id, Status, UserName,RejectionReason);
-				Entities.CustomerMOU _lst = _CustomerMOU.GetCustomerMOUListById(Id, ref resultCount);
+				Entities.CustomerMOU objCustomerMOU = _CustomerMOU.GetCustomerMOUListById(Id, ref resultCount);
 				if (Status == "Reject")
 				{
 					BLL.MailTemplates _mail = new BLL.MailTemplates();
 					int total = 0;
-					Entities.MailTemplates _temp = _mail.GetMailTemplateById("MOU Rejection", 7, ref total);
-					if (_temp == null)
+					Entities.MailTemplates objMailTemplate = _mail.GetMailTemplateById("MOU Rejection", 7, ref total);
+					if (objMailTemplate == null)
 					{
 						return Json(new { success = false, Errormessage = "Mail template not found." });
 					}
 
-					StringBuilder mailBody = new StringBuilder(_temp.Description ?? "");
-					mailBody.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-						.Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-						.Replace("[CustomerName]", Common.UppercaseFirst(_lst.Name))
-						.Replace("[RejectReason]", Common.UppercaseFirst(_lst.RejectionReason))
-						.Replace("[Email]", _lst.Email)
+					StringBuilder mailBody = new StringBuilder(objMailTemplate.Description ?? "");
+					mailBody.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"])
+						.Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"])
+						.Replace("[CustomerName]", Common.UppercaseFirst(objCustomerMOU.Name))
+						.Replace("[RejectReason]", Common.UppercaseFirst(objCustomerMOU.RejectionReason))
+						.Replace("[Email]", objCustomerMOU.Email)
 						.Replace("[ApplicationName]", "Taltalix Robotics");
 
 					
-					string errormessage = Common.SendMailBravo(_lst.Email, _temp.Subject, mailBody.ToString());
-					if (errormessage.StartsWith(Common.MailErrorPrefix))
+					string mailResult = Common.SendMailBravo(objCustomerMOU.Email, objMailTemplate.Subject, mailBody.ToString());
+					if (mailResult.StartsWith(Common.MailErrorPrefix))
 					{
-						return Json(new { success = false, messageType = "error", message = errormessage });
+						return Json(new { success = false, messageType = "error", message = mailResult });
 					}
 				}
 
@@ -255,7 +255,6 @@ namespace GaltaRel.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteCustomerMOU(long Id)
         {
-            string liststr = "";
             try
             {
                 long result = _CustomerMOU.DeleteCustomerMOU(Id);
@@ -279,25 +278,25 @@ namespace GaltaRel.Areas.Admin.Controllers
             public override void OnActionExecuting(ActionExecutingContext filterContext)
             {
                 // Check for authorization
-                string userName = null;
+                string userRole = null;
                 var authCookie = filterContext.HttpContext.Request.Cookies["UserCookie"];
                 if (authCookie != null)
                 {
                     var authTicket = Models.SessionClass.UserTicket(authCookie);
                     if (authTicket != null)
                     {
-                        userName = authTicket.UserData;
+                        userRole = authTicket.UserData;
                     }
                 }
-                if (string.IsNullOrEmpty(userName))
+                if (string.IsNullOrEmpty(userRole))
                 {
                     var urlHelper = new UrlHelper(filterContext.RequestContext);
                     filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" })); // Redirect to login page
                 }
                 else
                 {
-                    string checkTypes = "SuperAdmin,";
-                    if(!checkTypes.Split(',').Contains(userName))
+                    string roles = "SuperAdmin,";
+                    if(!roles.Split(',').Contains(userRole))
                     {
                         var urlHelper = new UrlHelper(filterContext.RequestContext);
                         filterContext.Result = new RedirectResult(urlHelper.Action("Unauthorized", "Account", new { area = "Admin" }));

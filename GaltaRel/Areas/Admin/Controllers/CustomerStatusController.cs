@@ -176,7 +176,6 @@ namespace GaltaRel.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteCustomerStatus(long Id)
         {
-            var result = "";
             try
             {
                 var response = _CustomerStatus.DeleteCustomerStatus(Id);

@@ -55,7 +55,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
 
                 TempData["messageType"] = "error";
-                TempData["message"] = @"" + ex.Message.ToString();
+                TempData["message"] = ex.Message;
 
             }
             ViewBag.total = total;
@@ -116,7 +116,7 @@ namespace GaltaRel.Areas.Admin.Controllers
             catch (Exception ex)
             {
                 TempData["messageType"] = "error";
-                TempData["message"] = @"" + ex.Message.ToString();
+                TempData["message"] = ex.Message;
             }
 
             return RedirectToAction("Index", "Customers");
@@ -144,7 +144,7 @@ namespace GaltaRel.Areas.Admin.Controllers
             catch (Exception ex)
             {
                 TempData["messageType"] = "error";
-                TempData["message"] = @"" + ex.Message.ToString();
+                TempData["message"] = ex.Message;
             }
             ViewBag.objCustomer = objCustomer;
             return View();
@@ -157,9 +157,9 @@ namespace GaltaRel.Areas.Admin.Controllers
         {
             try
             {
-                string UserEmail = Session["UserName"] != null ? Session["UserName"].ToString() : "";
+                string UserName = Session["UserName"] != null ? Session["UserName"].ToString() : "";
                 int total = 0;
-                long returnval = _Customers.UpdateCustomerStatus(CustomerId, Status, UserEmail);
+                long returnval = _Customers.UpdateCustomerStatus(CustomerId, Status, UserName);
 
                 Entities.Customers objCustomer = new Entities.Customers();
                 objCustomer = _Customers.GetCustomerById(CustomerId, ref total);
@@ -174,8 +174,8 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                     StringBuilder msgBody = new StringBuilder(objMailTemplate.Description ?? "");
 
-                    msgBody.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                           .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                    msgBody.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"])
+                           .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"])
                            .Replace("[CustomerName]", BLL.Common.UppercaseFirst(objCustomer.Name))
                            .Replace("[SSNNo]", objCustomer.SSNNo)
                            .Replace("[Password]", BLL.Password.UnEncryptPassword(objCustomer.Password))
@@ -195,8 +195,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                         return Json(new { success = false, msg = "Mail template not found." });
 
                     StringBuilder msgContent = new StringBuilder(objMailTemplate.Description ?? "");
-                    msgContent.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                        .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                    msgContent.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"])
+                        .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"])
                         .Replace("[CustomerName]", BLL.Common.UppercaseFirst(objCustomer.Name))
                         .Replace("[Email]", objCustomer.Email)
                         .Replace("[ApplicationName]", "Taltalix Robotics");
@@ -209,7 +209,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                     if (lstSampleMOUFile == null || lstSampleMOUFile.Count == 0)
                         return Json(new { success = false, msg = "No sample MOU file found." });
 
-                    var objSampleMOUFile = lstSampleMOUFile.FirstOrDefault(x => x.IsActive == true);
+                    var objSampleMOUFile = lstSampleMOUFile.FirstOrDefault(x => x.IsActive);
                     if (objSampleMOUFile == null)
                         return Json(new { success = false, msg = "No active sample MOU file found." });
 
@@ -238,8 +238,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                         return Json(new { success = false, msg = "Mail template not found." });
 
                     StringBuilder msgContent = new StringBuilder(objMailTemplate.Description ?? "");
-                    msgContent.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                        .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                    msgContent.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"])
+                        .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"])
                         .Replace("[CustomerName]", BLL.Common.UppercaseFirst(objCustomer.Name))
                         .Replace("[Email]", objCustomer.Email)
                         .Replace("[ApplicationName]", "Taltalix Robotics");
@@ -285,7 +285,6 @@ namespace GaltaRel.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteCustomers(long CustomerId)
         {
-            string structure = "";
             try
             {
 
@@ -346,27 +345,27 @@ namespace GaltaRel.Areas.Admin.Controllers
         {
             public override void OnActionExecuting(ActionExecutingContext filterContext)
             {
-                var UserRoleId = "";
+                var UserRole = "";
                 var MyCookie = filterContext.HttpContext.Request.Cookies["UserCookie"];
                 if (MyCookie != null)
                 {
                     var ticket = Models.SessionClass.UserTicket(MyCookie);
                     if (ticket != null)
                     {
-                        UserRoleId = ticket.UserData;
+                        UserRole = ticket.UserData;
                     }
                 }
                 
 
-                if (String.IsNullOrEmpty(UserRoleId))
+                if (String.IsNullOrEmpty(UserRole))
                 {
                     var objurl = new UrlHelper(filterContext.RequestContext);
                     filterContext.Result = new RedirectResult(objurl.Action("LogOn", "Account", new { area = "Admin" }));
                 }
                 else
                 {
-                    string test = "SuperAdmin,";
-                    if (!test.Split(',').Contains(UserRoleId))
+                    string roles = "SuperAdmin,";
+                    if (!roles.Split(',').Contains(UserRole))
                     {
                         var objurl = new UrlHelper(filterContext.RequestContext);
                         filterContext.Result = new RedirectResult(objurl.Action("Unauthorized", "Account", new { area = "Admin" }));

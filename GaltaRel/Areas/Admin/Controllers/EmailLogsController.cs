@@ -19,11 +19,11 @@ namespace GaltaRel.Areas.Admin.Controllers
         [Authorize]
         public ActionResult Index(long InvestorId = 0, string Name = "")
         {
-            Entities.Investors q = new Entities.Investors();
-            int s = 0;
-            q = _Investors.GetInvestorById(InvestorId, ref s);
-            ViewBag.Email = q.Email ?? "";
-            ViewBag.objInvestor = q;
+            Entities.Investors objInvestor = new Entities.Investors();
+            int total = 0;
+            objInvestor = _Investors.GetInvestorById(InvestorId, ref total);
+            ViewBag.Email = objInvestor.Email ?? "";
+            ViewBag.objInvestor = objInvestor;
             return View();
         }
 

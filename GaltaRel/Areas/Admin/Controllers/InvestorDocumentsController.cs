@@ -91,12 +91,12 @@ namespace GaltaRel.Areas.Admin.Controllers
                 SortOrder = "DESC";
             }
             // "UpdatedDate" with "DESC" gives "UpdatedDate DESC".
-            string sortorder = SortColumn != "" ? SortColumn + " " + SortOrder : "";
+            string sortExpression = SortColumn != "" ? SortColumn + " " + SortOrder : "";
             int total = 0;
             List<GaltaRel.Entities.InvestorDocuments> lstInvestorDocumentsList = new List<GaltaRel.Entities.InvestorDocuments>();
             try
             {
-                lstInvestorDocumentsList = _InvestorDocuments.GetInvestorDocumentsListByVariable(InvestorId, Search, sortorder, PageNo, Items, ref total);
+                lstInvestorDocumentsList = _InvestorDocuments.GetInvestorDocumentsListByVariable(InvestorId, Search, sortExpression, PageNo, Items, ref total);
             }
             catch (Exception e)
             {
@@ -176,12 +176,12 @@ namespace GaltaRel.Areas.Admin.Controllers
             try
             {
                 int total = 0;
-                var lstInvestorDocumentsList = _InvestorDocuments.GetInvestorDocumentsListById(DocumentId, ref total);
+                var objInvestorDocument = _InvestorDocuments.GetInvestorDocumentsListById(DocumentId, ref total);
                 // Document data is returned only when exactly one row matches. Zero or several
                 // matches give the failure alert.
                 if (total == 1)
                 {
-                    var result = new { result = true, data = lstInvestorDocumentsList };
+                    var result = new { result = true, data = objInvestorDocument };
                     return Json(result);
                 }
                 else
@@ -209,10 +209,10 @@ namespace GaltaRel.Areas.Admin.Controllers
             try
             {
                 int total = 0;
-                GaltaRel.Entities.Investors lstInvestorsList = new GaltaRel.Entities.Investors();
+                GaltaRel.Entities.Investors objInvestor = new GaltaRel.Entities.Investors();
                 GaltaRel.BLL.Investors _InvestorsOperations = new GaltaRel.BLL.Investors();
 
-                lstInvestorsList = _InvestorsOperations.GetInvestorById(InvestorId, ref total);
+                objInvestor = _InvestorsOperations.GetInvestorById(InvestorId, ref total);
 
                 GaltaRel.Entities.MailTemplates objMailTemplate = new GaltaRel.Entities.MailTemplates();
                 GaltaRel.BLL.MailTemplates _MailTemplateOperations = new GaltaRel.BLL.MailTemplates();
@@ -226,10 +226,10 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                 // Replace placeholders
                 var sb = new StringBuilder(objMailTemplate.Description ?? "");
-                sb.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                  .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                  .Replace("[CustomerName]", GaltaRel.BLL.Common.UppercaseFirst(lstInvestorsList.FirstName))
-                  .Replace("[Email]", lstInvestorsList.Email)
+                sb.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"])
+                  .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"])
+                  .Replace("[CustomerName]", GaltaRel.BLL.Common.UppercaseFirst(objInvestor.FirstName))
+                  .Replace("[Email]", objInvestor.Email)
                   .Replace("[ApplicationName]", "Taltalix Robotics");
 
                 // Fetch Sample MOU file
@@ -262,10 +262,10 @@ namespace GaltaRel.Areas.Admin.Controllers
                 string attachmentFileName = "Taltalix-Robotics-MOU.pdf";
 
                 // Send email 
-                string rt_ = GaltaRel.BLL.Common.SendMailBravoWithAttachment(lstInvestorsList.Email, objMailTemplate.Subject, sb.ToString(), attachmentBytes, attachmentFileName);
-                if (rt_.StartsWith(GaltaRel.BLL.Common.MailErrorPrefix))
+                string sendResult = GaltaRel.BLL.Common.SendMailBravoWithAttachment(objInvestor.Email, objMailTemplate.Subject, sb.ToString(), attachmentBytes, attachmentFileName);
+                if (sendResult.StartsWith(GaltaRel.BLL.Common.MailErrorPrefix))
                 {
-                    return Json(new { result = false, alertType = "error", message = rt_ });
+                    return Json(new { result = false, alertType = "error", message = sendResult });
                 }
 
                 // Both branches report success. The text differs only on whether `total` equals 1.
@@ -299,7 +299,7 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                 // The document is re-read after the update so the rejection email uses the stored
                 // name, reason and email.
-                var lstInvestorsList = _InvestorDocuments.GetInvestorDocumentsListById(DocumentId, ref total);
+                var objInvestorDocument = _InvestorDocuments.GetInvestorDocumentsListById(DocumentId, ref total);
 
 
                 // Only the exact, case-sensitive value "Reject" sends a notice. Other statuses
@@ -318,16 +318,16 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                     // Replace placeholders
                     var sb = new StringBuilder(objMailTemplate.Description ?? "");
-                    sb.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                      .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                      .Replace("[CustomerName]", GaltaRel.BLL.Common.UppercaseFirst(lstInvestorsList.Name))
-                      .Replace("[RejectReason]", GaltaRel.BLL.Common.UppercaseFirst(lstInvestorsList.RejectionReason))
-                      .Replace("[Email]", lstInvestorsList.Email)
+                    sb.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"])
+                      .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"])
+                      .Replace("[CustomerName]", GaltaRel.BLL.Common.UppercaseFirst(objInvestorDocument.Name))
+                      .Replace("[RejectReason]", GaltaRel.BLL.Common.UppercaseFirst(objInvestorDocument.RejectionReason))
+                      .Replace("[Email]", objInvestorDocument.Email)
                       .Replace("[ApplicationName]", "Taltalix Robotics");
 
 
                     // Send email 
-                    string rt_ = GaltaRel.BLL.Common.SendMailBravo(lstInvestorsList.Email, objMailTemplate.Subject, sb.ToString());
+                    GaltaRel.BLL.Common.SendMailBravo(objInvestorDocument.Email, objMailTemplate.Subject, sb.ToString());
 
                 }
 
@@ -355,7 +355,6 @@ namespace GaltaRel.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteInvestorDocuments(long DocumentId)
         {
-            string html = "";
             try
             {
                 long result = _InvestorDocuments.DeleteInvestorDocuments(DocumentId);

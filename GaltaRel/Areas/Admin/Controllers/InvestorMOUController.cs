@@ -26,12 +26,12 @@ namespace GaltaRel.Areas.Admin.Controllers
         [Authorize]
         public ActionResult InvestorMOUList(long InvestorId = 0, string Search = "", string SortColumn = "UpdatedDate", string SortOrder = "DESC", int PageNo = 1, int Items = 25)
         {
-            string sortcolumn = SortColumn != "" ? SortColumn + " " + SortOrder : "";
+            string sortExpression = SortColumn != "" ? SortColumn + " " + SortOrder : "";
             int total = 0;
             List<InvestorMOU> obj = new List<InvestorMOU>();
             try
             {
-                obj = _InvestorMOU.GetInvestorMOUListByVariable(InvestorId, Search, sortcolumn, PageNo, Items, ref total);
+                obj = _InvestorMOU.GetInvestorMOUListByVariable(InvestorId, Search, sortExpression, PageNo, Items, ref total);
             }
             catch (Exception e)
             {
@@ -155,8 +155,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                 }
 
                 System.Text.StringBuilder EmailBody = new System.Text.StringBuilder(obj.Description ?? "");
-                EmailBody.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                EmailBody.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"])
+                .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"])
                 .Replace("[CustomerName]", BLL.Common.UppercaseFirst( _Investor.FirstName+" "+ _Investor.LastName))
                  .Replace("[Email]", _Investor.Email)
                 .Replace("[ApplicationName]", "TellaTec");
@@ -238,8 +238,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                     }
 
                     System.Text.StringBuilder EmailBody = new System.Text.StringBuilder(obj.Description ?? "");
-                    EmailBody.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                    .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                    EmailBody.Replace("[usersiteurl]", ConfigurationManager.AppSettings["baseurl"])
+                    .Replace("[baseurl]", ConfigurationManager.AppSettings["baseurl"])
                     .Replace("[CustomerName]", BLL.Common.UppercaseFirst( objInvestorMOU.Name))
                     .Replace("[RejectReason]", BLL.Common.UppercaseFirst(objInvestorMOU.RejectionReason))
                      .Replace("[Email]", objInvestorMOU.Email)
@@ -267,7 +267,6 @@ namespace GaltaRel.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteInvestorMOU(long Id)
         {
-            string html = "";
             try
             {
                 long i = _InvestorMOU.DeleteInvestorMOU(Id);
@@ -297,12 +296,12 @@ namespace GaltaRel.Areas.Admin.Controllers
         [Authorize]
         public ActionResult wireTransferList(long InvestorId = 0, string Search = "", string SortColumn = "UpdatedDate", string SortOrder = "DESC", int PageNo = 1, int Items = 25)
         {
-            string sortcolumn = SortColumn != "" ? SortColumn + " " + SortOrder : "";
+            string sortExpression = SortColumn != "" ? SortColumn + " " + SortOrder : "";
             int total = 0;
             List<InvestorMOU> obj = new List<InvestorMOU>();
             try
             {
-                obj = _InvestorMOU.GetInvestorWireListByVariable(InvestorId, Search, sortcolumn, PageNo, Items, ref total);
+                obj = _InvestorMOU.GetInvestorWireListByVariable(InvestorId, Search, sortExpression, PageNo, Items, ref total);
             }
             catch (Exception e)
             {

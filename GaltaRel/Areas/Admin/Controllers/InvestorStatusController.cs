@@ -160,7 +160,6 @@ namespace GaltaRel.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteInvestorStatus(long Id)
         {
-            string htmlControls = "";
             try
             {
                 long Success = _InvestorStatus.DeleteInvestorStatus(Id);

@@ -190,8 +190,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                     var body = new StringBuilder(objMailTemplates.Description ?? "");
 
                     
-                    body.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                        .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                    body.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
+                        .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
                         .Replace("[InvestorName]", Common.UppercaseFirst(objInvestors.FirstName + " " + objInvestors.LastName))
                         .Replace("[SSNNo]", objInvestors.SSNNo)
                         .Replace("[Password]", Password.UnEncryptPassword(objInvestors.Password))
@@ -216,8 +216,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                     }
                     var body = new StringBuilder(objMailTemplates.Description ?? "");
 
-                    body.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                        .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                    body.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
+                        .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
                         .Replace("[InvestorName]", Common.UppercaseFirst(objInvestors.FirstName + " " + objInvestors.LastName))
                         .Replace("[SSNNo]", objInvestors.SSNNo)
                         .Replace("[Password]", Password.UnEncryptPassword(objInvestors.Password))
@@ -241,8 +241,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                     var body = new StringBuilder(objMailTemplates.Description ?? "");
 
 
-                    body.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                        .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                    body.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
+                        .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
                         .Replace("[CustomerName]", Common.UppercaseFirst(objInvestors.FirstName + " " + objInvestors.LastName))
                         .Replace("[Email]", objInvestors.Email)
                         .Replace("[ApplicationName]", "Taltalix Robotics");
@@ -264,8 +264,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                     }
                     var body = new StringBuilder(objMailTemplates.Description ?? "");
 
-                    body.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                        .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                    body.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
+                        .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
                         .Replace("[InvestorName]", Common.UppercaseFirst(objInvestors.FirstName + " " + objInvestors.LastName))
                         .Replace("[Email]", objInvestors.Email)
                         .Replace("[ApplicationName]", "Taltalix Robotics");
@@ -279,7 +279,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                         return Json(new { success = false, message = "No sample MOU file found." });
                     }
 
-                    var sampleMOU = lstSampleMOUFile.FirstOrDefault(x => x.IsActive == true);
+                    var sampleMOU = lstSampleMOUFile.FirstOrDefault(x => x.IsActive);
 
                     if (sampleMOU == null)
                     {
@@ -318,8 +318,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                     }
                     var body = new StringBuilder(objMailTemplates.Description ?? "");
 
-                    body.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                        .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                    body.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
+                        .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
                         .Replace("[InvestorName]", Common.UppercaseFirst(objInvestors.FirstName + " " + objInvestors.LastName))
                         .Replace("[Email]", objInvestors.Email)
                         .Replace("[ApplicationName]", "Taltalix Robotics");
@@ -370,7 +370,6 @@ namespace GaltaRel.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteInvestors(long InvestorId)
         {
-            string result = "";
             try
             {
                 long Result = _Investors.DeleteInvestors(InvestorId);
@@ -446,8 +445,8 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                 if (string.IsNullOrEmpty(userrole))
                 {
-                    var uri = new UrlHelper(filterContext.RequestContext);
-                    filterContext.Result = new RedirectResult(uri.Action("LogOn", "Account", new { area = "Admin" }));
+                    var urlHelper = new UrlHelper(filterContext.RequestContext);
+                    filterContext.Result = new RedirectResult(urlHelper.Action("LogOn", "Account", new { area = "Admin" }));
                 }
                 else
                 {
@@ -455,8 +454,8 @@ namespace GaltaRel.Areas.Admin.Controllers
 
                     if (!requiredRole.Split(',').Contains(userrole))
                     {
-                        var uri = new UrlHelper(filterContext.RequestContext);
-                        filterContext.Result = new RedirectResult(uri.Action("Unauthorized", "Account", new { area = "Admin" }));
+                        var urlHelper = new UrlHelper(filterContext.RequestContext);
+                        filterContext.Result = new RedirectResult(urlHelper.Action("Unauthorized", "Account", new { area = "Admin" }));
                     }
                     else
                     {

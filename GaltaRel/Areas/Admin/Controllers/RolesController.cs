@@ -201,8 +201,8 @@ namespace GaltaRel.Areas.Admin.Controllers
             try
             {
                 Roles obj = _Roles.GetRolesByName(RoleName, out total);
-                bool IsAvailable = obj.RoleId != 0 ? false : true;
-                bool PreData = obj.RoleName != RoleName ? true : false;
+                bool IsAvailable = obj.RoleId == 0;
+                bool PreData = obj.RoleName != RoleName;
                 return Json(new { result = true, available = IsAvailable, previous = PreData });
             }
             catch

@@ -88,21 +88,21 @@ namespace GaltaRel.Areas.Admin.Controllers
                 .FirstOrDefault(n => string.Equals(n, SortColumn, StringComparison.OrdinalIgnoreCase));
             // Any value other than "ASC" (in any case) becomes "DESC".
             string sortDirection = string.Equals(SortOrder, "ASC", StringComparison.OrdinalIgnoreCase) ? "ASC" : "DESC";
-            // An unknown column gives an empty Query, for example "Foo" gives "". A known one
+            // An unknown column gives an empty sort expression, for example "Foo" gives "". A known one
             // gives, for example, "UpdatedDate DESC".
-            string Query = (sortField != null) ? sortField + " " + sortDirection : "";
+            string sortExpression = (sortField != null) ? sortField + " " + sortDirection : "";
             int total = 0;
             List<Entities.SampleMOUFile> lstSampleMOUFileList = new List<Entities.SampleMOUFile>();
             try
             {
                 // On failure the list stays empty and total stays 0, so the view still renders
                 // with the error kept in TempData.
-                lstSampleMOUFileList = _SampleMOUFile.GetSampleMOUFileListByVariable(Search, Query, PageNo, Items, ref total);
+                lstSampleMOUFileList = _SampleMOUFile.GetSampleMOUFileListByVariable(Search, sortExpression, PageNo, Items, ref total);
             }
             catch (Exception ex)
             {
                 TempData["messageType"] = "error";
-                TempData["message"] = ex.Message.ToString();
+                TempData["message"] = ex.Message;
             }
             ViewBag.total = total;
             ViewBag.pageno = PageNo;
@@ -133,7 +133,7 @@ namespace GaltaRel.Areas.Admin.Controllers
                 // wrote back. An empty string or "NA" means nothing is written to disk.
                 if (Doc != "" && Doc != "NA")
                 {
-                    string path = Path.Combine(@System.Configuration.ConfigurationManager.AppSettings["uploadPath"] + "\\SampleMOUFile\\" + Doc);
+                    string path = Path.Combine(System.Configuration.ConfigurationManager.AppSettings["uploadPath"] + "\\SampleMOUFile\\" + Doc);
                     file.SaveAs(path);
                 }
                 // A result of 1 means a new record was created, 2 means an existing one was
@@ -157,7 +157,7 @@ namespace GaltaRel.Areas.Admin.Controllers
             catch (Exception ex)
             {
                 TempData["messageType"] = "error";
-                TempData["message"] = ex.Message.ToString();
+                TempData["message"] = ex.Message;
             }
             // The page always redirects, so the outcome reaches Index only through TempData.
             return RedirectToAction("Index", "SampleMOUFile");
@@ -222,7 +222,6 @@ namespace GaltaRel.Areas.Admin.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteSampleMOUFile(long Id)
         {
-            string strMessage = "";
             try
             {
                 long count = _SampleMOUFile.DeleteSampleMOUFile(Id);

@@ -27,8 +27,6 @@ namespace GaltaRel.Areas.User.Controllers
             long ChapterId = 0, string cname = "", string w = "")
         {
             string url = Request.Url.AbsoluteUri;
-            int fetchSearchKeywords = 0;
-            int searchKeywordLastSeenDays = 0;
 
             GaltaRel.Entities.AppInfo objAppInfo = new GaltaRel.Entities.AppInfo();
             PageDetails objScalingInnerPages = new PageDetails();
@@ -88,8 +86,8 @@ namespace GaltaRel.Areas.User.Controllers
 
                     // ✅ Build mail body using placeholder replacement
                     var mailBody = new StringBuilder(template.Description ?? "");
-                    mailBody.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                            .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
+                    mailBody.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
+                            .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
                             .Replace("[ApplicationName]", "Taltalix Robotics");
 
                     // ✅ Send mail
@@ -227,7 +225,6 @@ namespace GaltaRel.Areas.User.Controllers
                     long status = _Enquiries.InsertEnquiries(objEnquiry, ref EnquiryID);
                     if (status == 1)
                     {
-                        int InsertEnquiriesEmail = 0;
                         TempData["message"] = "<div class=\"success closable\">Sent your enquiry successfully</div>";
                         return RedirectToAction("Thankyou", "Home");
                     }
@@ -247,7 +244,6 @@ namespace GaltaRel.Areas.User.Controllers
                     long status = _Enquiries.InsertEnquiries(objEnquiry, ref EnquiryID);
                     if (status == 1)
                     {
-                        int InsertEnquiriesEmail = 0;
 			            TempData["message"] = "<div class=\"success closable\">Sent your enquiry successfully</div>";
                         return RedirectToAction("Thankyou", "Home");
                     }

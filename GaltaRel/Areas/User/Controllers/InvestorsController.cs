@@ -198,7 +198,7 @@ namespace GaltaRel.Areas.User.Controllers
             try
             {
                 var Status = 0;
-                string userid = "";
+                string storedPassword = "";
                 Investors objLogin = _Investors.GetInvestorsByEmail(objInvestors.Email, ref Status);
 
                 if (objLogin != null && objLogin.InvestorId > 0)
@@ -213,12 +213,12 @@ namespace GaltaRel.Areas.User.Controllers
                         objLogin.InvestorStatus == "Active" ||
                         objLogin.InvestorStatus == "MOU Verified")
                     {
-                        userid = _Investors.GetPassword(objLogin.InvestorId, ref Status);
+                        storedPassword = _Investors.GetPassword(objLogin.InvestorId, ref Status);
 
                         if (Status == 1)
                         {
                             string password = BLL.Password.EncryptPassword(objInvestors.Password.Trim());
-                            if (password == userid)
+                            if (password == storedPassword)
                             {
                                 Session["username"] = objLogin.FirstName + " " + objLogin.LastName;
                                 Session["Name"] = objLogin.FirstName + " " + objLogin.LastName;
@@ -314,12 +314,12 @@ namespace GaltaRel.Areas.User.Controllers
         public ActionResult CustomerDocumentsList(long CustomerId = 0, string Name = "", string Search = "", string SortColumn = "UpdatedDate", string SortOrder = "DESC", int PageNo = 1, int Items = 25)
         {
             var sort = SortColumn != "" ? SortColumn + " " + SortOrder : "";
-            var Status = 0;
+            var total = 0;
             List<Entities.CustomerDocuments> lstCustomerDocumentsList = new List<Entities.CustomerDocuments>();
             try
             {
              
-                lstCustomerDocumentsList = _CustomerDocuments.GetCustomerDocumentsListByVariable(CustomerId, Search, sort, PageNo, Items, ref Status);               
+                lstCustomerDocumentsList = _CustomerDocuments.GetCustomerDocumentsListByVariable(CustomerId, Search, sort, PageNo, Items, ref total);               
             }
             catch (Exception ex)
             {
@@ -327,7 +327,7 @@ namespace GaltaRel.Areas.User.Controllers
                 TempData["message"] = ex.Message;
             }
 
-            ViewBag.total = Status;
+            ViewBag.total = total;
             ViewBag.pageno = PageNo;
             ViewBag.items = Items;
             ViewBag.lstCustomerDocumentsList = lstCustomerDocumentsList;
@@ -341,7 +341,6 @@ namespace GaltaRel.Areas.User.Controllers
         [HttpPost]
         public ActionResult DeleteInvestorDocuments(long DocumentId)
         {
-            string Message = "";
             try
             {
                 int Found = 0;
@@ -427,12 +426,12 @@ namespace GaltaRel.Areas.User.Controllers
         public ActionResult CustomerMOUList(long CustomerId = 0, string Search = "", string SortColumn = "UpdatedDate", string SortOrder = "DESC", int PageNo = 1, int Items = 25)
         {
             var sort = SortColumn != "" ? SortColumn + " " + SortOrder : "";
-            var Status = 0;
+            var total = 0;
             List<Entities.CustomerMOU> lstCustomerMOUList = new List<Entities.CustomerMOU>();
             try
             {
 
-                lstCustomerMOUList = _CustomerMOU.GetCustomerMOUListByVariable(CustomerId, Search, sort, PageNo, Items, ref Status);
+                lstCustomerMOUList = _CustomerMOU.GetCustomerMOUListByVariable(CustomerId, Search, sort, PageNo, Items, ref total);
             }
             catch (Exception ex)
             {
@@ -440,7 +439,7 @@ namespace GaltaRel.Areas.User.Controllers
                 TempData["message"] = ex.Message;
             }
 
-            ViewBag.total = Status;
+            ViewBag.total = total;
             ViewBag.pageno = PageNo;
             ViewBag.items = Items;
             ViewBag.lstCustomerMOUList = lstCustomerMOUList;
@@ -541,12 +540,12 @@ namespace GaltaRel.Areas.User.Controllers
         
         public JsonResult CheckEmailAvailability(string Email)
         {
-            int TotalCount = 0;
+            int Found = 0;
             try
             {
                 bool Status = false;
-                Entities.Investors objInvestors = _Investors.FEInvestorsGetByEmailandSSNO(Email,ref TotalCount);
-                Status = objInvestors == null || objInvestors.InvestorId == 0 ? true : false;               
+                Entities.Investors objInvestors = _Investors.FEInvestorsGetByEmailandSSNO(Email,ref Found);
+                Status = objInvestors == null || objInvestors.InvestorId == 0;               
                 return Json(new { success = true, Status = Status, SearchString = "" });
             }
             catch (Exception ex)
@@ -572,14 +571,14 @@ namespace GaltaRel.Areas.User.Controllers
                 Session["OTPPValExpires"] = DateTime.Now.AddMinutes(2);
                 if (OTP != null)
                 {
-                    var ResponseId = 0;
-                    Entities.MailTemplates objMailTemplate = objMailTemplates.GetMailTemplateById("SendEmail OTP", 0, ref ResponseId);
+                    var templateStatus = 0;
+                    Entities.MailTemplates objMailTemplate = objMailTemplates.GetMailTemplateById("SendEmail OTP", 0, ref templateStatus);
                     if (objMailTemplate != null)
                     {
                         StringBuilder MailText = new StringBuilder();
                         MailText.Append(objMailTemplate.Description);
-                        MailText.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString())
-                            .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]?.ToString());
+                        MailText.Replace("[usersiteurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"])
+                            .Replace("[baseurl]", System.Configuration.ConfigurationManager.AppSettings["baseurl"]);
                         MailText.Replace("[CustomerName]", FirstName);
                         MailText.Replace("[FBUrl]", objAppInfoEntitie.FacebookUrl);
                         MailText.Replace("[TWUrl]", objAppInfoEntitie.TwitterUrl);
@@ -614,10 +613,10 @@ namespace GaltaRel.Areas.User.Controllers
             try
             {
                
-                string PaymentOTP = Session["OTPPVal"] as string ?? "";
+                string sentOTP = Session["OTPPVal"] as string ?? "";
                 DateTime? otpExpires = Session["OTPPValExpires"] as DateTime?;
 
-                if (PaymentOTP != "" && otpExpires.HasValue && DateTime.Now <= otpExpires.Value && PaymentOTP == OTP)
+                if (sentOTP != "" && otpExpires.HasValue && DateTime.Now <= otpExpires.Value && sentOTP == OTP)
                 {
                     Session.Remove("OTPPVal");
                     Session.Remove("OTPPValExpires");
@@ -1103,8 +1102,8 @@ namespace GaltaRel.Areas.User.Controllers
                 {
                     return Json(new { success = false, message = "Invalid investor information. Please log in again." }, JsonRequestBehavior.AllowGet);
                 }
-                int Status = 0;
-                List<Entities.InvestorDocuments> lstInvestorDocumentsList = _InvestorDocuments.GetInvestorDocumentsListByVariable(InvestorId, "", "UpdatedDate DESC", 1, 100, ref Status);
+                int total = 0;
+                List<Entities.InvestorDocuments> lstInvestorDocumentsList = _InvestorDocuments.GetInvestorDocumentsListByVariable(InvestorId, "", "UpdatedDate DESC", 1, 100, ref total);
                 
                 var result = lstInvestorDocumentsList.Select(doc => new
                 {
