@@ -25,9 +25,7 @@ namespace GaltaRel.BLL
         /// </summary>
         public long UpdateAppInfoDetails(GaltaRel.Entities.AppInfo objAppInfo, ref string LayoutLogo, ref string faviconlogo, ref string Loginlogo)
         {
-            long Status = 0;
-            Status = _AppInfo.UpdateAppInfoDetails(objAppInfo, ref LayoutLogo, ref faviconlogo, ref Loginlogo);
-            return Status;
+            return _AppInfo.UpdateAppInfoDetails(objAppInfo, ref LayoutLogo, ref faviconlogo, ref Loginlogo);
         }
 
         /// <summary>
@@ -36,9 +34,7 @@ namespace GaltaRel.BLL
         /// </summary>
         public long GetAppInfoEmail(ref string CompanyEmail)
         {
-            long Status = 0;
-            Status = _AppInfo.GetAppInfoEmail(ref CompanyEmail);
-            return Status;
+            return _AppInfo.GetAppInfoEmail(ref CompanyEmail);
         }
 
         /// <summary>

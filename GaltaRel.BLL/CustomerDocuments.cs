@@ -37,9 +37,7 @@ namespace GaltaRel.BLL
         /// </summary>
         public long UpdateCustomerDocumentsStatus(long DocumentId, string Status, string UpdatedBy, string RejectionReason)
         {
-            long outVal = 0;
-            outVal = _CustomerDocuments.UpdateCustomerDocumentsStatus(DocumentId, Status, UpdatedBy, RejectionReason);
-            return outVal;
+            return _CustomerDocuments.UpdateCustomerDocumentsStatus(DocumentId, Status, UpdatedBy, RejectionReason);
         }
 
         /// <summary>

@@ -37,9 +37,7 @@ namespace GaltaRel.BLL
         /// </summary>
         public long UpdateCustomerMOUStatus(long Id, string Status, string UpdatedBy, string RejectionReason)
         {
-            long outVal = 0;
-            outVal = _CustomerMOU.UpdateCustomerMOUStatus(Id, Status, UpdatedBy, RejectionReason);
-            return outVal;
+            return _CustomerMOU.UpdateCustomerMOUStatus(Id, Status, UpdatedBy, RejectionReason);
         }
 
         /// <summary>

@@ -53,15 +53,11 @@ namespace GaltaRel.BLL
         /// </summary>
         public long UpdateCustomerStatusStatus(long Id)
         {
-            long Status = 0;
-            Status = _CustomerStatus.UpdateCustomerStatusStatus(Id);
-            return Status;
+            return _CustomerStatus.UpdateCustomerStatusStatus(Id);
         }
         public long CustomerStatusUpdateOrderBy(long Id, long OrderNo)
         {
-            long Status = 0;
-            Status = _CustomerStatus.CustomerStatusUpdateOrderBy(Id, OrderNo);
-            return Status;
+            return _CustomerStatus.CustomerStatusUpdateOrderBy(Id, OrderNo);
         }
 
         #endregion

@@ -37,9 +37,7 @@ namespace GaltaRel.BLL
         /// </summary>
         public long UpdateCustomerStatus(long CustomerId, string Status, string UpdatedBy)
         {
-            long outVal = 0;
-            outVal = _Customers.UpdateCustomerStatus(CustomerId, Status, UpdatedBy);
-            return outVal;
+            return _Customers.UpdateCustomerStatus(CustomerId, Status, UpdatedBy);
         }
 
         /// <summary>

@@ -35,17 +35,13 @@ namespace GaltaRel.BLL
         /// <returns></returns>
         public long DeleteEnquiry(long EnquiryId)
         {
-            long status = 0;
-                // Any Id, 0 included, goes to the data layer unchecked.
-                status = _Enquiries.DeleteEnquiry(EnquiryId);
-            return status;
+            // Any Id, 0 included, goes to the data layer unchecked.
+            return _Enquiries.DeleteEnquiry(EnquiryId);
         }
 
         public long UpdateEnquiriesStatus(long EnquiryId)
         {
-            long status = 0;
-            status = _Enquiries.UpdateEnquiriesStatus(EnquiryId);
-            return status;
+            return _Enquiries.UpdateEnquiriesStatus(EnquiryId);
         }
 
         /// <summary>

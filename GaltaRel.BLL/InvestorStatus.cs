@@ -53,15 +53,11 @@ namespace GaltaRel.BLL
         /// </summary>
         public long UpdateInvestorStatusStatus(long Id)
         {
-            long Status = 0;
-            Status = _InvestorStatus.UpdateInvestorStatusStatus(Id);
-            return Status;
+            return _InvestorStatus.UpdateInvestorStatusStatus(Id);
         }
         public long InvestorStatusUpdateOrderBy(long Id, long OrderNo)
         {
-            long Status = 0;
-            Status = _InvestorStatus.InvestorStatusUpdateOrderBy(Id, OrderNo);
-            return Status;
+            return _InvestorStatus.InvestorStatusUpdateOrderBy(Id, OrderNo);
         }
 
         #endregion

@@ -54,11 +54,7 @@ namespace GaltaRel.BLL
         /// </summary>
         public long UpdateInvestorStatus(Int64 InvestorId, string Status, string UpdatedBy)
         {
-            long outVal = 0;
-
-            outVal = _Investors.UpdateInvestorStatus(InvestorId, Status, UpdatedBy);
-
-            return outVal;
+            return _Investors.UpdateInvestorStatus(InvestorId, Status, UpdatedBy);
         }
 
 
@@ -74,7 +70,7 @@ namespace GaltaRel.BLL
 
             // When a page above 1 comes back empty, the previous page is fetched once instead.
             // Whatever that second call returns is what gets mapped.
-            if (dt.Rows.Count == 0 && (int)PageNo > 1)
+            if (dt.Rows.Count == 0 && PageNo > 1)
             {
                 dt = _Investors.GetInvestorsListByVariable(Search, Sort, PageNo - 1, Items, ref Total);
             }
@@ -300,13 +296,13 @@ namespace GaltaRel.BLL
         /// </summary>
         public string GetPassword(Int64 InvestorId, ref int _qstatus)
         {
-            string qmssge = "";
+            string password = "";
             DataTable dt = _Investors.GetPassword(InvestorId, ref _qstatus);
             if (dt.Rows.Count == 1)
             {
-                qmssge = dt.Rows[0]["Password"].ToString();
+                password = dt.Rows[0]["Password"].ToString();
             }
-            return qmssge;
+            return password;
         }
 
         /// <summary>

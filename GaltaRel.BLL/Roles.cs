@@ -8,8 +8,8 @@ namespace GaltaRel.BLL
 {
     /// <summary>
     /// Wraps the roles data layer and maps its DataTable rows to entity objects; every write
-    /// method passes the data layer's long result straight back to the caller. The counts come
-    /// back through out parameters, as the roles pages call them.
+    /// method passes the data layer's long result straight back to the caller. The total or the
+    /// status comes back through out parameters, as the roles pages call them.
     /// </summary>
     public class Roles
     {
@@ -46,16 +46,12 @@ namespace GaltaRel.BLL
 
         public long UpdateRolesStatus(long RoleId)
         {
-            long Status = 0;
-            Status = _Roles.UpdateRolesStatus(RoleId);
-            return Status;
+            return _Roles.UpdateRolesStatus(RoleId);
         }
 
         public long UpdateRolesDisplayOrder(long RoleId, long OrderNo)
         {
-            long Status = 0;
-            Status = _Roles.RolesUpdateOrderBy(RoleId, OrderNo);
-            return Status;
+            return _Roles.RolesUpdateOrderBy(RoleId, OrderNo);
         }
 
         #endregion
@@ -86,13 +82,13 @@ namespace GaltaRel.BLL
         }
 
         /// <summary>
-        /// A blank entity with RoleId 0 unless exactly one row comes back; total is the data
-        /// layer's status (1 = found).
+        /// A blank entity with RoleId 0 unless exactly one row comes back; status is the data
+        /// layer's answer (1 = found).
         /// </summary>
-        public GaltaRel.Entities.Roles GetRolesListById(long RoleId, out int total)
+        public GaltaRel.Entities.Roles GetRolesListById(long RoleId, out int status)
         {
-            total = 0;
-            DataTable dtRoles = _Roles.GetRolesListById(RoleId, ref total);
+            status = 0;
+            DataTable dtRoles = _Roles.GetRolesListById(RoleId, ref status);
             var objRoles = new GaltaRel.Entities.Roles();
             if (dtRoles.Rows.Count == 1)
             {
@@ -103,15 +99,15 @@ namespace GaltaRel.BLL
 
         /// <summary>
         /// The role with this name, or a blank entity (RoleId 0, RoleName null) when there is
-        /// none; total is the data layer's status (1 = found).
+        /// none; status is the data layer's answer (1 = found).
         /// </summary>
-        public GaltaRel.Entities.Roles GetRolesByName(string RoleName, out int total)
+        public GaltaRel.Entities.Roles GetRolesByName(string RoleName, out int status)
         {
-            total = 0;
+            status = 0;
             var objRoles = new GaltaRel.Entities.Roles();
             if (RoleName != null && RoleName.Trim() != "")
             {
-                DataTable dtRoles = _Roles.GetRolesByName(RoleName.Trim(), ref total);
+                DataTable dtRoles = _Roles.GetRolesByName(RoleName.Trim(), ref status);
                 if (dtRoles.Rows.Count == 1)
                 {
                     objRoles = MapRole(dtRoles.Rows[0]);

@@ -81,11 +81,7 @@ namespace GaltaRel.BLL
         /// </summary>
         public long DeleteAllUser()
         {
-            long rowsAffected = 0;
-            
-                rowsAffected = _users.DeleteAllUser();
-            
-            return rowsAffected;
+            return _users.DeleteAllUser();
         }
         /// <summary>
         /// Only the id is passed, so the new status value is chosen by the data layer, not here.
