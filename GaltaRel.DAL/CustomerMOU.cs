@@ -20,7 +20,7 @@ namespace GaltaRel.DAL
         /// </summary>
         public long InsertCustomerMOU(GaltaRel.Entities.CustomerMOU objCustomerMOU, ref string DocumentUrl)
         {
-            long Success = 0;
+            long status = 0;
             try
             {
                 _sqlP = new SqlParameter[]
@@ -42,7 +42,7 @@ namespace GaltaRel.DAL
                 // after the call.
                 _sqlP[0].Direction = ParameterDirection.Output;
                 _dbAccess.SP_ExecuteScalar("CustomerMOUInsert", ref _sqlP);
-                Success = Convert.ToInt64(_sqlP[0].Value);
+                status = Convert.ToInt64(_sqlP[0].Value);
                 // Unlike InsertCustomer, there is no DBNull check here, so a NULL returned for the
                 // document URL becomes an empty string through DBNull.ToString.
                 DocumentUrl = _sqlP[3].Value.ToString();
@@ -51,7 +51,7 @@ namespace GaltaRel.DAL
             {
                 throw ex;
             }
-            return Success;
+            return status;
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace GaltaRel.DAL
 
         public long DeleteCustomerMOU(long Id)
         {
-            long Success = 0;
+            long status = 0;
             try
             {
                 _sqlP = new SqlParameter[]
@@ -122,13 +122,13 @@ namespace GaltaRel.DAL
                 };
                 _sqlP[1].Direction = ParameterDirection.Output;
                 _dbAccess.SP_ExecuteScalar("CustomerMOUDelete", ref _sqlP);
-                Success = Convert.ToInt64(_sqlP[1].Value);
+                status = Convert.ToInt64(_sqlP[1].Value);
             }
             catch (Exception ex)
             {
                 throw ex;
             }
-            return Success;
+            return status;
         }
 
         /// <summary>
@@ -137,7 +137,7 @@ namespace GaltaRel.DAL
         /// </summary>
         public long UpdateCustomerMOUStatus(long Id, string Status, string UpdatedBy, string RejectionReason)
         {
-            long Success = 0;
+            long status = 0;
             try
             {
                 _sqlP = new SqlParameter[]
@@ -150,13 +150,13 @@ namespace GaltaRel.DAL
                 };
                 _sqlP[1].Direction = ParameterDirection.Output;
                 _dbAccess.SP_ExecuteScalar("CustomerMOUUpdateStatus", ref _sqlP);
-                Success = Convert.ToInt64(_sqlP[1].Value);
+                status = Convert.ToInt64(_sqlP[1].Value);
             }
             catch (Exception ex)
             {
                 throw ex;
             }
-            return Success;
+            return status;
         }
     }
 }

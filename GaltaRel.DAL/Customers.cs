@@ -41,7 +41,7 @@ namespace GaltaRel.DAL
         /// </summary>
         public long InsertCustomer(GaltaRel.Entities.Customers objCustomer, ref string ProfileImage)
         {
-            long Success = 0;
+            long status = 0;
             try
             {
                 _sqlP = new SqlParameter[]
@@ -94,7 +94,7 @@ namespace GaltaRel.DAL
                 // is ignored.
                 _sqlP[0].Direction = ParameterDirection.Output;
                 _dbAccess.SP_ExecuteScalar("CustomersInsert", ref _sqlP);
-                Success = Convert.ToInt64(_sqlP[0].Value);
+                status = Convert.ToInt64(_sqlP[0].Value);
                 // A NULL output becomes an empty string, so the caller never receives null from
                 // this path.
                 ProfileImage = _sqlP[1].Value == DBNull.Value ? string.Empty : _sqlP[1].Value.ToString();
@@ -103,7 +103,7 @@ namespace GaltaRel.DAL
             {
                 throw ex;
             }
-            return Success;
+            return status;
         }
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace GaltaRel.DAL
 
         public long DeleteCustomer(long CustomerId)
         {
-            long Success = 0;
+            long status = 0;
             try
             {
                 _sqlP = new SqlParameter[]
@@ -220,13 +220,13 @@ namespace GaltaRel.DAL
                 };
                 _sqlP[1].Direction = ParameterDirection.Output;
                 _dbAccess.SP_ExecuteScalar("CustomersDelete", ref _sqlP);
-                Success = Convert.ToInt64(_sqlP[1].Value);
+                status = Convert.ToInt64(_sqlP[1].Value);
             }
             catch (Exception ex)
             {
                 throw ex;
             }
-            return Success;
+            return status;
         }
 
         /// <summary>
@@ -234,7 +234,7 @@ namespace GaltaRel.DAL
         /// </summary>
         public long UpdateCustomerStatus(long CustomerId, string Status, string UpdatedBy)
         {
-            long Success = 0;
+            long status = 0;
             try
             {
                 _sqlP = new SqlParameter[]
@@ -246,13 +246,13 @@ namespace GaltaRel.DAL
                 };
                 _sqlP[1].Direction = ParameterDirection.Output;
                 _dbAccess.SP_ExecuteScalar("CustomersUpdateStatus", ref _sqlP);
-                Success = Convert.ToInt64(_sqlP[1].Value);
+                status = Convert.ToInt64(_sqlP[1].Value);
             }
             catch (Exception ex)
             {
                 throw ex;
             }
-            return Success;
+            return status;
         }
 
         /// <summary>

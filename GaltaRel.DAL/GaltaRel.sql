@@ -786,8 +786,8 @@ INSERT INTO CustomerStatus (Name, IsActive, OrderNo, UpdatedBy, UpdatedDate) VAL
   ('Hold', 1, 10, 'system', UTC_TIMESTAMP()),
   ('Rejected', 1, 11, 'system', UTC_TIMESTAMP());
 -- =============================================================================================
--- Part 20: investors (tables Investors, InvestorStatus, InvestorDocuments, InvestorMOU and the
--- procedures of GaltaRel.DAL.Investors, InvestorStatus, InvestorDocuments, InvestorMOU).
+-- Investors part: tables Investors, InvestorStatus, InvestorDocuments, InvestorMOU and the
+-- procedures of GaltaRel.DAL.Investors, InvestorStatus, InvestorDocuments, InvestorMOU.
 -- Status codes (QStatus): 1 = inserted / done / found, 2 = updated, 3 = e-mail or name already
 -- used by another row, 0 = not found / nothing done.
 -- The sign-up steps (FEInvestors*Update, keyed by e-mail) store the fields they are sent; InvestType
@@ -2333,7 +2333,7 @@ INSERT INTO InvestorStatus (Name, IsActive, OrderNo, UpdatedBy, UpdatedDate) VAL
   ('Active', 1, 9, 'system', NOW()),
   ('Hold', 1, 10, 'system', NOW());
 -- ---------------------------------------------------------------------------------------------
--- 30_users.sql: users, roles, user roles / rights, user educations and employment history, log
+-- Users part: users, roles, user roles / rights, user educations and employment history, log
 -- report. Procedures of DAL.Users and DAL.Roles. String parameters are declared utf8mb4 so that
 -- they keep their text whatever the database's default character set is.
 -- ---------------------------------------------------------------------------------------------
@@ -3297,7 +3297,7 @@ VALUES (1, 'U0001', 'admin', 'Administrator', 'admin@galtarel.local', '4ogOS8Vjw
 INSERT INTO UserRoles (UserId, RoleId, MenuId, IsAdd, IsEdit, IsView, IsDelete, IsExport)
 VALUES (1, 1, NULL, 1, 1, 1, 1, 1);
 -- =====================================================================================
--- 40_appinfo.sql : site settings (AppInfo), content pages and landing-page sections
+-- Site settings part: AppInfo, content pages and landing-page sections
 -- (PageDetails), menus (MenuItems) and contact-form enquiries (Enquiries).
 -- Callers: GaltaRel.DAL.AppInfo, GaltaRel.DAL.Enquiries.
 -- =====================================================================================
@@ -3978,7 +3978,7 @@ INSERT INTO MenuItems (MenuType, DisplayName, PageLevel, PageParentId, IdPath, P
 VALUES ('QuickLink', 'Contact Us', 1, NULL, '0', 1, NULL, '_self', NULL,
         '/User/Home/ContactUsNew', 1, 'seed');
 -- ---------------------------------------------------------------------------------------------
--- 50_mail.sql: mail templates and sample MOU files (DAL: MailTemplates.cs, SampleMOUFile.cs).
+-- Mail part: mail templates and sample MOU files (DAL: MailTemplates.cs, SampleMOUFile.cs).
 -- ---------------------------------------------------------------------------------------------
 
 -- MailTemplates: one row per e-mail the site sends. The site looks a template up by Name (and
@@ -4297,7 +4297,7 @@ INSERT INTO MailTemplates (Id, Name, Subject, Description, IsActive, UpdatedBy, 
 <p>&copy; [Year] <a href="[baseurl]">[SiteName]</a></p>
 </div>', 1, 'seed', NOW());
 -- ---------------------------------------------------------------------------------------------
--- 62_admin_investors.sql: seed rows re-inserted for the admin investor pages (after part 50).
+-- Seed rows re-inserted for the admin investor pages (after the mail part).
 -- Templates 8, 9 and 10 are filled both by the investor callers (Admin/InvestorsController
 -- replaces [InvestorName]) and by the customer callers ([CustomerName]); StringBuilder.Replace
 -- leaves a placeholder it is not given as it is, so these bodies carry only the placeholders

@@ -750,12 +750,12 @@ namespace GaltaRel.DAL
         /// </summary>
         public DataSet FEGetInvestorsByEmail(string Email, ref int status)
         {
-            DataSet dt = null;
+            DataSet ds = null;
             try
             {
                 _sqlP = new SqlParameter[] { new SqlParameter("@Email", Email), new SqlParameter("@QStatus", SqlDbType.BigInt) };
                 _sqlP[1].Direction = ParameterDirection.Output;
-                dt = _dbAccess.GetDataSet("FEInvestorsGetByEmail", ref _sqlP);
+                ds = _dbAccess.GetDataSet("FEInvestorsGetByEmail", ref _sqlP);
                 status = Convert.ToInt32(_sqlP[1].Value);
             }
             catch (Exception ex)
@@ -763,7 +763,7 @@ namespace GaltaRel.DAL
                 throw ex;
             }
 
-            return dt;
+            return ds;
         }
     }
 

@@ -9,7 +9,7 @@ namespace GaltaRel.Tests
     /// <summary>
     /// Site settings, landing-page loaders and enquiries through GaltaRel.BLL.AppInfo and
     /// GaltaRel.BLL.Enquiries, as the controllers call them, against the dev database seeded by
-    /// 40_appinfo.sql (one AppInfo row, the five investor landing sections, about-us and
+    /// GaltaRel.sql (one AppInfo row, the five investor landing sections, about-us and
     /// privacy-policy pages, a few menu items).
     /// </summary>
     public class AppInfoTests

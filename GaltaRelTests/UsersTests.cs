@@ -10,7 +10,7 @@ namespace GaltaRel.Tests
 {
     /// <summary>
     /// Users, roles and the log report through GaltaRel.DAL.Users / GaltaRel.DAL.Roles against the
-    /// dev database (30_users.sql). Each test makes its own rows with a unique tag and deletes them.
+    /// dev database (GaltaRel.sql). Each test makes its own rows with a unique tag and deletes them.
     /// </summary>
     public class UsersTests
     {
