@@ -181,8 +181,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                     var _MailTemplatesBLL = new GaltaRel.BLL.MailTemplates();
                     var objMailTemplates = new GaltaRel.Entities.MailTemplates();
 
-                    int total5 = 0;
-                    objMailTemplates = _MailTemplatesBLL.GetMailTemplateById("Hold", 19, ref total5);
+                    int templateStatus = 0;
+                    objMailTemplates = _MailTemplatesBLL.GetMailTemplateById("Hold", 19, ref templateStatus);
                     if (objMailTemplates is null)
                     {
                         return Json(new { success = false, message = "Mail template not found." });
@@ -207,8 +207,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                     var _MailTemplatesBLL = new GaltaRel.BLL.MailTemplates();
                     var objMailTemplates = new GaltaRel.Entities.MailTemplates();
 
-                    int total5 = 0;
-                    objMailTemplates = _MailTemplatesBLL.GetMailTemplateById("Login Approved", 10, ref total5);
+                    int templateStatus = 0;
+                    objMailTemplates = _MailTemplatesBLL.GetMailTemplateById("Login Approved", 10, ref templateStatus);
 
                     if (objMailTemplates is null)
                     {
@@ -232,8 +232,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                     var _MailTemplatesBLL = new GaltaRel.BLL.MailTemplates();
                     var objMailTemplates = new GaltaRel.Entities.MailTemplates();
 
-                    int total5 = 0;
-                    objMailTemplates = _MailTemplatesBLL.GetMailTemplateById("Document Verification Successful", 18, ref total5);
+                    int templateStatus = 0;
+                    objMailTemplates = _MailTemplatesBLL.GetMailTemplateById("Document Verification Successful", 18, ref templateStatus);
                     if (objMailTemplates is null)
                     {
                         return Json(new { success = false, message = "Mail template not found." });
@@ -255,8 +255,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                     var _MailTemplatesBLL = new GaltaRel.BLL.MailTemplates();
                     var objMailTemplates = new GaltaRel.Entities.MailTemplates();
 
-                    int total5 = 0;
-                    objMailTemplates = _MailTemplatesBLL.GetMailTemplateById("Document Verify", 8, ref total5);
+                    int templateStatus = 0;
+                    objMailTemplates = _MailTemplatesBLL.GetMailTemplateById("Document Verify", 8, ref templateStatus);
 
                     if (objMailTemplates is null)
                     {
@@ -309,8 +309,8 @@ namespace GaltaRel.Areas.Admin.Controllers
                     var _MailTemplatesBLL = new GaltaRel.BLL.MailTemplates();
                     var objMailTemplates = new GaltaRel.Entities.MailTemplates();
 
-                    int total5 = 0;
-                    objMailTemplates = _MailTemplatesBLL.GetMailTemplateById("MOU Verify", 9, ref total5);
+                    int templateStatus = 0;
+                    objMailTemplates = _MailTemplatesBLL.GetMailTemplateById("MOU Verify", 9, ref templateStatus);
 
                     if (objMailTemplates is null)
                     {
