@@ -179,7 +179,7 @@ namespace GaltaRel.Tests
 
     /// <summary>
     /// The sample MOU files and the mails that attach the active one. The active sample is one for
-    /// the whole site, so every test that switches it belongs to the collection "SampleMOU".
+    /// the whole site; the tests run one at a time (AssemblyInfo.cs).
     /// </summary>
     [Collection("SampleMOU")]
     public class AdminInvestorsSampleMouWebTests
